@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using UGUIDraging;
 
 /// <summary>
 /// Classroom level: each tool handler sets one STEP flag in ClassRoomPageManager and asks whether
@@ -201,7 +202,7 @@ public class ClassRoomGameController : BaseView
     {
         Transform item = drag.dragTarget.Find("Item");
         var obj = item.GetComponent<ObjectOnDesk>();
-        if (obj != null && obj.m_State == ObjectOnDesk.State.Ready)
+        if (obj != null && obj.m_State == ObjectOnDesk.STATE_WAIT_DRAG)
         {
             obj.m_Root.SetParent(m_Desk);
             obj.m_Root.position = new Vector3(100, 100, 0);

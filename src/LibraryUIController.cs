@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using DG.Tweening;
+using UGUIDraging;
 
 /// <summary>
 /// Drives the library level's side menus: the first tool bar, a second bar that swaps in for it,

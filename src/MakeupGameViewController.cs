@@ -4,6 +4,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using GameCore.GameData;
 using UnityEngine.EventSystems;
+using UGUIDraging;
 
 
 /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Intro and outro cutscenes around the makeup, shown with the talk UI and a skip button.
 /// </summary>
-public class MakeupStoryViewController : BaseView
+public class MakeupStoryViewController : StoryViewController
 {
     [Space]
     public Material bellaMateria;
@@ -26,6 +26,12 @@ public class MakeupStoryViewController : BaseView
     protected override void PreLoadComplete()
     {
         base.PreLoadComplete();
+    }
+
+    public override void StartStory(System.Action onComplete)
+    {
+        base.StartStory(onComplete);
+        PlayBellaChangTohuma();
     }
 
     public void StartGame()
@@ -73,7 +79,7 @@ public class MakeupStoryViewController : BaseView
             // Slides the scene out of view (x 7.8), then hands control over and hides this view.
             container.DOLocalMoveX(7.8f,0.5f).OnStepComplete(()=>
             {
-                RingDesignManager.Instance.StartMakeUpRing();
+                ShowSelectPopup();
                 gameObject.SetActive(false);
             });
         };
@@ -132,7 +138,7 @@ public class MakeupStoryViewController : BaseView
         talkUIController.gameObject.SetActive(false);
         container.DOLocalMoveX(7.8f, 0.5f).OnStepComplete(() =>
         {
-            RingDesignManager.Instance.StartMakeUpRing();
+            ShowSelectPopup();
             gameObject.SetActive(false);
         });
     }
@@ -168,7 +174,7 @@ public class MakeupStoryViewController : BaseView
         talkUIController.ShowNextBtn();
         talkUIController.onNext = () =>
         {
-            RingDesignManager.Instance.ShowStory();
+            StoryComplete();
         };
     }
 }

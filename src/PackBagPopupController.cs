@@ -2,6 +2,7 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using UGUIDraging;
 
 /// <summary>
 /// Popup where items are dragged into the bag or basket; it closes when ItemParent has no items

@@ -6,6 +6,7 @@ using DG.Tweening;
 using UnityEngine.Events;
 using Spine.Unity;
 using UnityEngine.UI;
+using UGUIDraging;
 
 /// <summary>
 /// Popup where the player drags scattered ring parts back onto their slots; completes once every

@@ -6,7 +6,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SpaPageStoryController : BaseView
+public class SpaPageStoryController : StoryViewController
 {
     public Material storyMat;
 
@@ -42,6 +42,12 @@ public class SpaPageStoryController : BaseView
         // Unlike storyMat, SleepMat1 is not null-checked here and must be assigned.
         SleepText1 = SleepMat1.mainTexture;
         SleepMat1.mainTexture = loadedTexture2D["Level_Spa/sleep.png"];
+    }
+
+    public override void StartStory(System.Action onComplete)
+    {
+        base.StartStory(onComplete);
+        StartCoroutine(ShowAnim());
     }
 
     void OnDisable()

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
+using UGUIDraging;
 
 public class TimetablePopup : BasePopUp
 {
