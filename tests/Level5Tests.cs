@@ -1,0 +1,127 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class Level5Tests
+{
+    // Steps 1 to 4, then the mask put on; the UI is up after the storyboard.
+    static readonly string[] Steps =
+    {
+        "drag Tool1 to Blush1 hold 3.2", "wait 0.5", "drag Tool1 to Blush2 hold 3.2", "wait 1",
+        "drag Tool2 to Eye1", "wait 3.5", "drag Tool2 to Eye2", "wait 3.5", "drag Tool4 to DirtyFace", "wait 1",
+        "drag Tool5 to Face hold 1.5", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1", "drag Tool3 to Face", "wait 4"
+    };
+
+    // MapPage is another helper's scene: an empty one here, as only its load is asserted.
+    static GameRun Run(bool levelsBought)
+    {
+        var run = new GameRun();
+        SceneManager.Register("MapPage", () => { });
+        if (levelsBought)
+        {
+            PlayerPrefs.SetInt("all_level", 1);
+        }
+        return run;
+    }
+
+    static int Praises(GameRun run)
+    {
+        return run.Count("play lv5/great") + run.Count("play lv5/lovely") + run.Count("play lv5/nice");
+    }
+
+    [Fact]
+    public void SpaPlaysThroughToTheTeaserAndTheMap()
+    {
+        using var run = Run(false);
+        PluginManager.Instance.purchaseAnswer = true;
+        run.Load("Level5").Do("wait 2", "tap AllLevels", "wait 10").Do(Steps)
+            .Do("tap Mask1", "tap MaskDone", "wait 2.5", "drag FaceMask to MaskPlate");
+        SpaPageManager page = SpaPageManager.Instance;
+        Assert.True(page.STEP_1 && page.STEP_2 && page.STEP_3 && page.STEP_4 && page.STEP_5);
+        Assert.Equal(5, run.Count("[particle] quanpingParticle"));
+        run.Do("wait 9", "tap Skip", "wait 4", "tap Present", "wait 4");
+        Assert.Equal(1, PlayerPrefs.GetInt("lv_complete_count"));
+        // The first line is typing.
+        string typed = page.nextStory.GetComponentInChildren<Text>().text;
+        Assert.InRange(typed.Length, 10, 40);
+        Assert.StartsWith(typed, "This is the end of the Secret High School Season 1.");
+        Assert.False(run.Printed("[scene] MapPage"));
+        run.Do("wait 41");
+        Assert.True(run.Printed("[audio] play nextStory/next3"));
+        Assert.Equal(8, run.Count("[audio] stop UI/Type"));
+        Assert.True(run.Printed("[scene] MapPage"));
+        Assert.Null(Engine.lastException);
+    }
+
+    [Fact]
+    public void WithNoPurchaseTheLevelShowsItsLock()
+    {
+        using var run = Run(false);
+        run.Load("Level5").Do("wait 2");
+        Assert.True(run.Printed("[prefab] IapPopUp"));
+        Assert.True(IapPopUp.Instance.videoOffer.activeSelf);
+        run.Do("tap Video", "tap AllLevels", "wait 1");
+        Assert.False(run.Printed("[prefab] StoryBoardPopup"));
+        run.Do("tap Close", "wait 2");
+        Assert.True(run.Printed("[scene] MapPage"));
+        Assert.False(run.Printed("[prefab] StoryBoardPopup"));
+        Assert.Null(Engine.lastException);
+    }
+
+    // The story's next and its skip: each reaches level complete once, and the other exit is gone.
+    [Fact]
+    public void TheStorysNextAndItsSkipEachCompleteTheLevelOnce()
+    {
+        foreach (bool skip in new[] { false, true })
+        {
+            using var run = Run(true);
+            run.Load("Level5").Do("wait 10");
+            SpaPageManager page = SpaPageManager.Instance;
+            page.STEP_1 = page.STEP_2 = page.STEP_3 = page.STEP_4 = page.STEP_5 = true;
+            Assert.True(page.CheckLevelComplete());
+            if (skip)
+            {
+                run.Do("wait 10", "tap Skip", "wait 50", "tap Next");
+                Assert.False(run.Printed("lv5/dialogue23"));
+            }
+            else
+            {
+                run.Do("wait 51", "tap Next", "tap Skip");
+                Assert.True(run.Printed("lv5/dialogue23"));
+            }
+            run.Do("wait 4");
+            Assert.True(run.Printed("[host] no active object " + (skip ? "Next" : "Skip")));
+            Assert.Equal(1, run.Count("[prefs] lv_complete_count"));
+            Assert.Equal(1, run.Count("[prefab] PresentPopup"));
+            Assert.Null(Engine.lastException);
+        }
+    }
+
+    // A locked mask asks for the store; buying all content unlocks the Full_Decora masks. The
+    // second mask chosen praises once and is the one picked up onto the plate.
+    [Fact]
+    public void BuyingAllContentUnlocksMasksAndTheSecondChoiceIsPickedUp()
+    {
+        using var run = Run(true);
+        PluginManager.Instance.purchaseAnswer = true;
+        run.Load("Level5").Do("wait 10", "drag Tool3 to Face", "wait 4", "tap Mask3");
+        SpaPageManager page = SpaPageManager.Instance;
+        GameObject lockIcon = page.uiController.maskContent.Find("Mask3/Lock").gameObject;
+        Assert.True(run.Printed("[prefab] IapPopUp"));
+        Assert.True(lockIcon.activeSelf);
+        run.Do("tap AllContent", "wait 1");
+        Assert.False(lockIcon.activeSelf);
+        run.Do("tap Close", "wait 1.5", "tap Mask0");
+        Assert.Equal(0, Praises(run));
+        run.Do("tap Mask3");
+        Assert.Equal(1, Praises(run));
+        Assert.Same(page.uiController.masks[3], page.uiController.mask.GetComponent<SpriteRenderer>().sprite);
+        run.Do("tap MaskDone", "wait 2.5", "drag FaceMask to MaskPlate", "wait 4");
+        Image used = page.uiController.maskPlate.Find("UsedMask").GetComponent<Image>();
+        Assert.Same(page.uiController.masksUse[3], used.sprite);
+        Assert.True(page.STEP_5 && used.gameObject.activeSelf);
+        Assert.False(run.Printed("[anim] Anim animation"));
+        Assert.Null(Engine.lastException);
+    }
+}
