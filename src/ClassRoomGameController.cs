@@ -235,6 +235,7 @@ public class ClassRoomGameController : BaseView
         var finalBar = ClassRoomPageManager.Instance.m_UiController.m_FirstBar;
         var tool = finalBar.Find("Tool3").GetComponent<CollisionTriggerTool>();
         tool.drager.dragTarget.gameObject.SetActive(true);
+        tool.drager.canDrag = true;
         tool.drager.BackPosition();
         tool.ResetSendCount();
     }
