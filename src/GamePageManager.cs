@@ -91,7 +91,7 @@ public class GamePageManager : BasePageManager
     }
 
     // Runs onUnlocked when the scene is open; else the store is the lock, with a video offer for
-    // this scene. It runs onUnlocked when it closes opened, or goes back to the map.
+    // this scene. It runs onUnlocked when it closes opened.
     public void ShowSceneLock(string id, Action onUnlocked)
     {
         if (UnlockManager.instance.GetMapSceneUnlockStatus(id))
@@ -106,10 +106,6 @@ public class GamePageManager : BasePageManager
             if (UnlockManager.instance.GetMapSceneUnlockStatus(id))
             {
                 onUnlocked();
-            }
-            else
-            {
-                Loading.Create("MapPage");
             }
         });
     }
