@@ -37,7 +37,9 @@ namespace UGUIDraging
         internal event Action<UGUIDrag> OnDragCut;
 
         internal bool isDragging;
+        // Home is where the last drag began; the default is where it stood at first.
         Vector3 m_HomePos;
+        Vector3 m_DefaultPos;
         Vector3 m_LastPointer;
         Tween m_BackTween;
         int m_BackCount;
@@ -53,7 +55,7 @@ namespace UGUIDraging
                 triggerPos = dragTarget;
             }
             // Local, so home follows a bar that slides in later.
-            m_HomePos = dragTarget.localPosition;
+            m_HomePos = m_DefaultPos = dragTarget.localPosition;
             orginToTriggerOffset = dragTarget.position - triggerPos.position;
         }
 
@@ -75,11 +77,16 @@ namespace UGUIDraging
             {
                 return;
             }
-            // Caught on its way home: the return is dropped, the next one raises OnTweenOverAction.
+            // Caught on its way home: the return is dropped and home stays, the next one raises
+            // OnTweenOverAction.
             if (m_BackTween != null)
             {
                 m_BackTween.Kill();
                 m_BackTween = null;
+            }
+            else
+            {
+                m_HomePos = dragTarget.localPosition;
             }
             isDragging = true;
             m_LastPointer = eventData.position;
@@ -151,7 +158,7 @@ namespace UGUIDraging
 
         public void SetDefaultPosition()
         {
-            m_HomePos = dragTarget.localPosition;
+            dragTarget.localPosition = m_DefaultPos;
         }
 
         void TweenOver()

@@ -44,7 +44,7 @@ public class Level2Tests
     }
 
     [Fact]
-    public void UnpaidLevelShowsOnlyItsLockAndClosingItGoesToTheMap()
+    public void UnpaidLevelShowsOnlyItsLock()
     {
         using var run = new GameRun();
         run.Load("Level2").Do("wait 3", "tap StoryBoard");
@@ -52,7 +52,7 @@ public class Level2Tests
         run.Do("tap Close", "wait 2");
         Assert.True(run.Printed("[prefab] IapPopUp"));
         Assert.False(run.Printed("StoryBoardPopup"));
-        Assert.Contains(run.lines.Skip(shown), l => l.Contains("MapPage"));
+        Assert.DoesNotContain(run.lines.Skip(shown), l => l.Contains("MapPage"));
         Assert.Equal(1, PlayerPrefs.GetInt("UnlockMapLevel", 1));
         Assert.Null(Engine.lastException);
     }

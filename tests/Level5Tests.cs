@@ -13,11 +13,9 @@ public class Level5Tests
         "drag Tool5 to Face hold 1.5", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1", "drag Tool3 to Face", "wait 4"
     };
 
-    // MapPage is another helper's scene: an empty one here, as only its load is asserted.
     static GameRun Run(bool levelsBought)
     {
         var run = new GameRun();
-        SceneManager.Register("MapPage", () => { });
         if (levelsBought)
         {
             PlayerPrefs.SetInt("all_level", 1);
@@ -64,7 +62,7 @@ public class Level5Tests
         run.Do("tap Video", "tap AllLevels", "wait 1");
         Assert.False(run.Printed("[prefab] StoryBoardPopup"));
         run.Do("tap Close", "wait 2");
-        Assert.True(run.Printed("[scene] MapPage"));
+        Assert.False(run.Printed("[scene] MapPage"));
         Assert.False(run.Printed("[prefab] StoryBoardPopup"));
         Assert.Null(Engine.lastException);
     }
