@@ -68,7 +68,6 @@ public static partial class Builders
         view.mouthLight = L1Sprite("MouthLight", b, 0, 0.3f);
         view.mouthSticker = L1Sprite("MouthSticker", b, 0, 0.3f);
         Collider2D mouthZone = L1Zone("MouthZone", b, 0.3f, 1.2f, 0.5f);
-
         var ui = page.uiController = Panel("UI").gameObject.AddComponent<MakeupUIController>();
         Transform uiT = ui.transform;
         RectTransform left = Panel("Left", uiT, -640), top = Panel("Top", uiT, 0, 360);
@@ -81,7 +80,6 @@ public static partial class Builders
         view.schoolBag.localScale = Vector3.one * 0.01f;
         ui.handTip = L1Rt(Ui("HandTip", uiT));
         ui.handTip.gameObject.SetActive(false);
-
         // Child 0 is the bar's back; the six tools follow, the dye tool hidden under the comb.
         RectTransform bar = ui.firstBar = L1Rt(Ui("FirstBar", left, -90, 0, 120, 700));
         Ui("BarBack", bar, 0, 0, 120, 700);
@@ -95,6 +93,7 @@ public static partial class Builders
         view.hairColorTool = dye.gameObject;
         view.hairColorTool.SetActive(false);
         L1Trigger("EyeBrush", bar, 130, view.OnHoverEyeshadowZone, eyeZone);
+        // The sponge fades the spots it hovers and wipes their painters; the first to finish sets STEP_3.
         var sponge = L1Trigger("Sponge", bar, 10, view.OnCleanHover, dirt.Select(d => d.GetComponent<Collider2D>()).ToArray());
         var wipe = sponge.gameObject.AddComponent<ScribbleCleanTool>();
         wipe.drager = sponge.drager;
@@ -104,7 +103,6 @@ public static partial class Builders
         // Bar-local points over the cheeks (Bella at x 90, the bar at -555).
         ui.movePos = new[] { new Vector3(575, 90), new Vector3(715, 90), new Vector3(575, 80), new Vector3(715, 80) };
         L1Trigger("Lipstick", bar, -230, view.OnHoverMouthZone, mouthZone);
-
         ui.secondBar = L1Rt(Ui("SecondBar", left, -120, 0, 120, 700));
         Panel("Content", Panel("Viewport", Panel("ScrollBar", ui.secondBar))).sizeDelta = new Vector2(100, 500);
         Btn("Back", ui.secondBar, ui.HideSecondBar, 0, 300);
@@ -187,7 +185,6 @@ public static partial class Builders
         p.DragMask.SetActive(false);
         p.HandTip = Anim(Obj("HandTip", c), Enumerable.Range(0, 8).Select(i => "PackBag_" + i).ToArray());
         p.HandTip.gameObject.SetActive(false);
-        Btn("Close", c, p.Close, 400, 270);
         return p.gameObject;
     }
 

@@ -62,6 +62,9 @@ public class Level1Tests
         // A bag item released over the other box goes home; over its own it is packed once.
         run.Do("tap SchoolBag", "wait 1.5", "drag Item_0 to Basket", "wait 1");
         var bag = Object.FindObjectOfType<PackBagPopupController>();
+        Assert.True(bag.HandTip.gameObject.activeSelf);
+        run.Do("tap Item_1");
+        Assert.False(bag.HandTip.gameObject.activeSelf);
         Assert.Equal(bag.ItemParent, Driver.Find("Item_0").transform.parent);
         Assert.Equal(-275f, Driver.Find("Item_0").transform.localPosition.x, 1);
         int shiny = run.Count("UI/shiny");
