@@ -51,8 +51,6 @@ public static partial class Builders
                 GameObject part = Ui(name, popup.topParts, RingSlots[i].x, RingSlots[i].y, 80, 80);
                 parts[i] = part.GetComponent<Image>();
                 var drag = part.AddComponent<UGUIDrag>();
-                // A part dropped away goes back to where it lay, not to the slot it started on.
-                drag.onDragBegin.AddListener(d => d.SetDefaultPosition());
                 var tool = part.AddComponent<CollisionTriggerTool>();
                 tool.drager = drag;
                 tool.colliders = new Collider2D[] { slot };

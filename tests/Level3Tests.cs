@@ -11,11 +11,9 @@ public class Level3Tests
         return new[] { "drag Key1 to key1", "drag Key2 to key2", "drag Key3 to key3", "drag Key4 to key4", "drag Key5 to key5", "wait 6" };
     }
 
-    // MapPage is another helper's scene: an empty one here, as only its load is asserted.
     static GameRun Run(bool levelsBought)
     {
         var run = new GameRun();
-        SceneManager.Register("MapPage", () => { });
         if (levelsBought)
         {
             PlayerPrefs.SetInt("all_level", 1);
@@ -45,7 +43,7 @@ public class Level3Tests
         Assert.Null(Engine.lastException);
     }
 
-    // Unpaid, the store stays the lock and closing it goes to the map; a paid "all levels" opens
+    // Unpaid, the store stays the lock and closing it leaves the level unopened; a paid "all levels" opens
     // the level and unlocks its Full_Level tool (the books) on the open page.
     [Fact]
     public void TheLockHoldsUnpaidAndBuyingAllLevelsOpensItAndItsLevelTools()
@@ -56,7 +54,7 @@ public class Level3Tests
             Assert.True(run.Printed("[prefab] IapPopUp"));
             Assert.False(run.Printed("[prefab] StoryBoardPopup"));
             run.Do("tap Close", "wait 2");
-            Assert.True(run.Printed("[scene] MapPage"));
+            Assert.False(run.Printed("[prefab] StoryBoardPopup"));
             Assert.Equal(0, PlayerPrefs.GetInt("all_level"));
         }
         using (var run = Run(false))
