@@ -140,8 +140,6 @@ public class LibraryPageManager : GamePageManager {
 
     IEnumerator ShowLevelComplete()
     {
-        // The skip goes once the level is complete, so a later tap cannot complete it again.
-        skip.gameObject.SetActive(false);
         // Raises the unlocked map to 4 only when it is lower, so progress already made on later
         // maps is never lowered.
         if (UnlockManager.instance.GetUnlockMapLevel() < 4)

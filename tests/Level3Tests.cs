@@ -36,7 +36,7 @@ public class Level3Tests
         LibraryPageManager page = LibraryPageManager.Instance;
         Assert.True(page.STEP_1 && page.STEP_2 && page.STEP_3 && page.STEP_4 && page.STEP_5);
         Assert.Equal(5, run.Count("[particle] quanpingParticle"));
-        run.Do("wait 4", "tap Skip", "tap Skip", "wait 2", "tap Present", "wait 3");
+        run.Do("wait 4", "tap Skip", "wait 2", "tap Present", "wait 3");
         Assert.Equal(4, PlayerPrefs.GetInt("UnlockMapLevel"));
         Assert.Equal(1, PlayerPrefs.GetInt("lv_complete_count"));
         Assert.True(run.Printed("[scene] MapPage"));
