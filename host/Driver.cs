@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -115,6 +116,19 @@ public static class Driver
         }
     }
 
+    // A point a frame: DragSteps steps toward the end, then the end for as long as the hold lasts.
+    static IEnumerable<Vector3> Path(Vector3 start, Vector3 end, float hold)
+    {
+        for (int i = 1; i <= DragSteps; i++)
+        {
+            yield return Vector3.Lerp(start, end, i / (float)DragSteps);
+        }
+        for (hold -= Engine.frameStep; hold > 0; hold -= Engine.frameStep)
+        {
+            yield return end;
+        }
+    }
+
     public static void Drag(string from, string to, float hold)
     {
         GameObject go = Find(from);
@@ -131,9 +145,8 @@ public static class Driver
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             GameObject dragged = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
             Engine.Step(Engine.frameStep);
-            for (int i = 1; i <= DragSteps || hold > 0; i++)
+            foreach (Vector3 point in Path(start, end, hold))
             {
-                Vector3 point = Vector3.Lerp(start, end, Mathf.Min(1f, i / (float)DragSteps));
                 data.delta = (Vector2)(point - (Vector3)data.position);
                 data.position = point;
                 if (dragged != null)
@@ -141,10 +154,6 @@ public static class Driver
                     ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
                 }
                 Engine.Step(Engine.frameStep);
-                if (i >= DragSteps)
-                {
-                    hold -= Engine.frameStep;
-                }
             }
             if (dragged != null)
             {
@@ -157,14 +166,10 @@ public static class Driver
         {
             Input.SetMouse(start, true);
             Engine.Step(Engine.frameStep);
-            for (int i = 1; i <= DragSteps || hold > 0; i++)
+            foreach (Vector3 point in Path(start, end, hold))
             {
-                Input.SetMouse(Vector3.Lerp(start, end, Mathf.Min(1f, i / (float)DragSteps)), true);
+                Input.SetMouse(point, true);
                 Engine.Step(Engine.frameStep);
-                if (i >= DragSteps)
-                {
-                    hold -= Engine.frameStep;
-                }
             }
             Input.SetMouse(end, false);
             Engine.Step(Engine.frameStep);
