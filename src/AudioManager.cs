@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Plays sounds and music by their Resources path, one AudioSource a path, on an object that
-// outlives the scenes. While muted (AudioListener.volume 0, the "audio" setting) sounds by path
-// are not played; the background music plays on, silenced by the listener.
+// outlives the scenes.
 public class AudioManager : MonoBehaviour
 {
     static AudioManager m_Instance;
@@ -27,10 +26,6 @@ public class AudioManager : MonoBehaviour
 
     void Play(string path, float volume, bool loop, float delay)
     {
-        if (AudioListener.volume == 0)
-        {
-            return;
-        }
         AudioSource source;
         if (!m_Sources.TryGetValue(path, out source))
         {
@@ -69,7 +64,6 @@ public class AudioManager : MonoBehaviour
         {
             m_BgSource = gameObject.AddComponent<AudioSource>();
         }
-        m_BgSource.Stop();
         m_BgSource.clip = clip;
         m_BgSource.loop = loop;
         m_BgSource.volume = volume;

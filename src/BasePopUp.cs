@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
@@ -15,8 +14,6 @@ public class BasePopUp : BaseView
         Scale,
         Bottom
     }
-
-    static List<BasePopUp> s_Open = new List<BasePopUp>();
 
     public UnityEvent onCloseEvent = new UnityEvent();
     public UnityEvent onCloseAnimCompleteEvent = new UnityEvent();
@@ -36,14 +33,12 @@ public class BasePopUp : BaseView
         {
             popup.scaleCenter = from;
         }
-        s_Open.Add(popup);
         return popup;
     }
 
     public static void UnlockContentsOfOpenPopups()
     {
-        s_Open.RemoveAll(p => p == null);
-        foreach (BasePopUp popup in s_Open.ToArray())
+        foreach (BasePopUp popup in FindObjectsOfType<BasePopUp>())
         {
             popup.OnUnlockContents();
         }
@@ -54,12 +49,9 @@ public class BasePopUp : BaseView
         enabled = false;
         Vector3 position = container.position;
         container.localScale = animType == AnimType.Bottom ? Vector3.one : Vector3.zero;
-        if (checkViewLoaded)
+        while (checkViewLoaded && !checkViewLoaded.IsPreloaded)
         {
-            while (!checkViewLoaded.IsPreloaded)
-            {
-                yield return null;
-            }
+            yield return null;
         }
         StartPreLoad();
         while (!IsPreloaded)
@@ -158,7 +150,6 @@ public class BasePopUp : BaseView
         OnClose();
         mask.raycastTarget = false;
         yield return mask.DOFade(0, 0.35f).WaitForCompletion();
-        s_Open.Remove(this);
         onCloseAnimCompleteEvent.Invoke();
         Destroy(gameObject);
     }

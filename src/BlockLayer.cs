@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // A full-screen layer that eats input while it is up. Show and Remove are not counted: one
@@ -6,16 +5,11 @@ using UnityEngine;
 public class BlockLayer : MonoBehaviour
 {
     static BlockLayer s_Current;
-    static List<BlockLayer> s_Layers = new List<BlockLayer>();
 
     // A removed layer blocks until its delayed destroy happens.
     public static bool IsShowing
     {
-        get
-        {
-            s_Layers.RemoveAll(layer => layer == null);
-            return s_Layers.Count > 0;
-        }
+        get { return FindObjectsOfType<BlockLayer>().Length > 0; }
     }
 
     public static void Show(string prefab)
@@ -23,7 +17,6 @@ public class BlockLayer : MonoBehaviour
         if (s_Current == null)
         {
             s_Current = Instantiate(Resources.Load<GameObject>(prefab)).GetComponent<BlockLayer>();
-            s_Layers.Add(s_Current);
         }
     }
 

@@ -19,8 +19,6 @@ public class CollisionTriggerTool : BaseTool
     public UnityEvent<CollisionTriggerTool> onTrigger = new UnityEvent<CollisionTriggerTool>();
     public UnityEvent<CollisionTriggerTool> onDragBegin = new UnityEvent<CollisionTriggerTool>();
     public UnityEvent<CollisionTriggerTool> onDragEnd = new UnityEvent<CollisionTriggerTool>();
-    // A release with the trigger point over none of the colliders.
-    public UnityEvent<CollisionTriggerTool> onReleaseOutside = new UnityEvent<CollisionTriggerTool>();
 
     int m_SendCount;
     Collider2D m_Over;
@@ -104,10 +102,6 @@ public class CollisionTriggerTool : BaseTool
     {
         base.OnDragToolEnd(drag, eventData);
         ShowTips(false);
-        if (HitCollider() == null)
-        {
-            onReleaseOutside.Invoke(this);
-        }
         onDragEnd.Invoke(this);
     }
 }

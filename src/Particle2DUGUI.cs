@@ -5,14 +5,6 @@ public class Particle2DUGUI : MonoBehaviour
 {
     public void Play()
     {
-        ParticleSystem particle = GetComponentInChildren<ParticleSystem>(true);
-        if (particle != null)
-        {
-            particle.Play();
-        }
-        else
-        {
-            Engine.Print("[particle] " + name);
-        }
+        GetComponentInChildren<ParticleSystem>(true).Play();
     }
 }

@@ -6,18 +6,9 @@ public class ProgressBar : MonoBehaviour
 {
     public Image fillImage;
 
-    float m_Progress;
-
     public float progress
     {
-        get { return m_Progress; }
-        set
-        {
-            m_Progress = Mathf.Clamp01(value);
-            if (fillImage != null)
-            {
-                fillImage.fillAmount = m_Progress;
-            }
-        }
+        get { return fillImage.fillAmount; }
+        set { fillImage.fillAmount = value; }
     }
 }

@@ -27,7 +27,6 @@ namespace UGUIDraging
         public Vector3 orginToTriggerOffset;
 
         public UnityEvent<UGUIDrag> onDragBegin = new UnityEvent<UGUIDrag>();
-        public UnityEvent<UGUIDrag> onDragEnd = new UnityEvent<UGUIDrag>();
 
         public event Action<UGUIDrag, PointerEventData> OnBeginDragAction;
         public event Action<UGUIDrag, PointerEventData> OnDragAction;
@@ -73,7 +72,7 @@ namespace UGUIDraging
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            if (!enabled || !canDrag)
+            if (!canDrag)
             {
                 return;
             }
@@ -107,7 +106,7 @@ namespace UGUIDraging
             Vector3 pointer = eventData.position;
             Vector3 delta = pointer - m_LastPointer;
             m_LastPointer = pointer;
-            if (!enabled || !canDrag || m_BackTween != null)
+            if (!canDrag || m_BackTween != null)
             {
                 return;
             }
@@ -130,7 +129,6 @@ namespace UGUIDraging
             {
                 OnEndDragAction(this, eventData);
             }
-            onDragEnd.Invoke(this);
             // A handler that already sent it back wins.
             if (releaseAutoBack && backs == m_BackCount && this)
             {
