@@ -25,22 +25,19 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
     bool m_Locked;
     bool m_Unlocked;
 
-    protected virtual void Awake()
+    void Awake()
     {
         if (drager == null)
         {
             drager = GetComponent<UGUIDrag>();
         }
-        if (drager != null)
-        {
-            drager.OnBeginDragAction += OnDragToolBegin;
-            drager.OnDragAction += OnDragTool;
-            drager.OnEndDragAction += OnDragToolEnd;
-            drager.OnDragCut += OnDragCut;
-        }
+        drager.OnBeginDragAction += OnDragToolBegin;
+        drager.OnDragAction += OnDragTool;
+        drager.OnEndDragAction += OnDragToolEnd;
+        drager.OnDragCut += OnDragCut;
     }
 
-    protected virtual void Start()
+    void Start()
     {
         SetLocked(!m_Unlocked && lockType != LockType.None && !UnlockManager.instance.GetToolUnlockStatus(this));
     }
@@ -54,7 +51,7 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
     void SetLocked(bool locked)
     {
         // canDrag is only given back by a lock that took it.
-        if (drager != null && locked != m_Locked)
+        if (locked != m_Locked)
         {
             drager.canDrag = !locked;
         }

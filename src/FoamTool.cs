@@ -27,10 +27,9 @@ public class FoamTool : BaseTool
             return;
         }
         m_Time = 0;
-        GameObject foam = foamPrefab != null ? Instantiate(foamPrefab) : new GameObject("Foam");
+        GameObject foam = Instantiate(foamPrefab);
         foam.transform.SetParent(foamAddContainer);
         foam.transform.position = drager.triggerPos.position;
-        foam.SetActive(true);
         if (!m_Completed && foamAddContainer.childCount >= completeCount)
         {
             m_Completed = true;

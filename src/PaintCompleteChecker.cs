@@ -12,7 +12,7 @@ public class PaintCompleteChecker : MonoBehaviour
 
     public float Progress
     {
-        get { return m_Cells == null ? 0 : (float)m_Count / m_Cells.Length; }
+        get { return (float)m_Count / m_Cells.Length; }
     }
 
     public void Drawing(Vector2 screenPos)

@@ -9,11 +9,9 @@ public class SchoolCanteenViewController : MonoBehaviour
 
     public void ShowDrink(Sprite bottom, Sprite middle, Sprite top)
     {
-        Sprite[] sprites = { bottom, middle, top };
-        for (int i = 0; i < drinkLayers.Length && i < sprites.Length; i++)
-        {
-            drinkLayers[i].sprite = sprites[i];
-        }
+        drinkLayers[0].sprite = bottom;
+        drinkLayers[1].sprite = middle;
+        drinkLayers[2].sprite = top;
         drink.SetActive(true);
     }
 }

@@ -22,7 +22,7 @@ public class ScribbleCleanTool : BaseTool
     protected override void OnDragTool(UGUIDrag drag, PointerEventData eventData)
     {
         base.OnDragTool(drag, eventData);
-        if (!enabled || painterCanvas.Length == 0)
+        if (!enabled)
         {
             return;
         }

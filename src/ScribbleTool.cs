@@ -28,10 +28,6 @@ public class ScribbleTool : BaseTool
     protected override void OnDragTool(UGUIDrag drag, PointerEventData eventData)
     {
         base.OnDragTool(drag, eventData);
-        if (!enabled)
-        {
-            return;
-        }
         painterCanvas.Drawing(drag.triggerPos.position);
         if (!m_Sent && painterCanvas.Progress >= completeProgress)
         {

@@ -12,7 +12,6 @@ public class StoryBoardPopup : BasePopUp
     string m_Text;
     string m_Sound;
     float m_Time;
-    float m_Delay;
 
     public static StoryBoardPopup ShowStoyBoard(string img, string text, string sound, float time = 5, Transform from = null, float delay = 0)
     {
@@ -22,14 +21,7 @@ public class StoryBoardPopup : BasePopUp
         popup.m_Text = text;
         popup.m_Sound = sound;
         popup.m_Time = time;
-        popup.m_Delay = delay;
         return popup;
-    }
-
-    protected override IEnumerator Start()
-    {
-        yield return new WaitForSeconds(m_Delay);
-        yield return base.Start();
     }
 
     protected override void OnStart()

@@ -16,15 +16,15 @@ public class TalkUIController : MonoBehaviour
 
     public void ShowLeft(string img, string sound)
     {
-        Show(left, img, sound, null);
+        Show(left, img, sound);
     }
 
     public void ShowRight(string img, string sound, Transform from = null)
     {
-        Show(right, img, sound, from);
+        Show(right, img, sound);
     }
 
-    void Show(RectTransform bubble, string img, string sound, Transform from)
+    void Show(RectTransform bubble, string img, string sound)
     {
         if (img.EndsWith(".png"))
         {
@@ -37,12 +37,6 @@ public class TalkUIController : MonoBehaviour
         bubble.DOKill();
         bubble.gameObject.SetActive(true);
         bubble.localScale = Vector3.zero;
-        if (from)
-        {
-            Vector3 position = bubble.position;
-            bubble.position = from.position;
-            bubble.DOMove(position, 0.3f).SetEase(Ease.OutQuart);
-        }
         bubble.DOScale(1, 0.3f).SetEase(Ease.OutBack);
         if (!string.IsNullOrEmpty(sound))
         {

@@ -58,10 +58,6 @@ public class ToolIconButton : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (!enabled)
-        {
-            return;
-        }
         if (!m_Locked)
         {
             onClick.Invoke(gameObject);

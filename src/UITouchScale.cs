@@ -13,10 +13,6 @@ public class UITouchScale : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (!enabled || m_Down)
-        {
-            return;
-        }
         m_Down = true;
         m_Scale = transform.localScale;
         transform.localScale = m_Scale * touchScale;
@@ -33,9 +29,6 @@ public class UITouchScale : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (enabled)
-        {
-            onTouchClick.Invoke();
-        }
+        onTouchClick.Invoke();
     }
 }
