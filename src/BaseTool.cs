@@ -34,7 +34,6 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
         drager.OnBeginDragAction += OnDragToolBegin;
         drager.OnDragAction += OnDragTool;
         drager.OnEndDragAction += OnDragToolEnd;
-        drager.OnDragCut += OnDragCut;
     }
 
     void Start()
@@ -103,11 +102,6 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
     }
 
     protected virtual void OnDragToolEnd(UGUIDrag drag, PointerEventData eventData)
-    {
-        OnDragCut(drag);
-    }
-
-    void OnDragCut(UGUIDrag drag)
     {
         if (!string.IsNullOrEmpty(dragingToolSoundPath))
         {

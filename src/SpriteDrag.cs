@@ -35,11 +35,6 @@ public class SpriteDrag : MonoBehaviour
         m_StartZ = dragTarget.position.z;
     }
 
-    void OnDisable()
-    {
-        m_Dragging = false;
-    }
-
     void Update()
     {
         Vector3 mouse = Input.mousePosition;
@@ -92,11 +87,6 @@ public class SpriteDrag : MonoBehaviour
 
     bool IsHit(Vector3 point)
     {
-        Collider2D c = dragTarget.GetComponent<Collider2D>();
-        if (c == null)
-        {
-            c = GetComponent<Collider2D>();
-        }
-        return CollisionTriggerTool.Contains(c, point);
+        return CollisionTriggerTool.Contains(dragTarget.GetComponent<Collider2D>(), point);
     }
 }

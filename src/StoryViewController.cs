@@ -19,9 +19,6 @@ public class StoryViewController : BaseView
 
     protected void StoryComplete()
     {
-        if (m_OnComplete != null)
-        {
-            m_OnComplete();
-        }
+        m_OnComplete();
     }
 }

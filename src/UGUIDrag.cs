@@ -32,8 +32,6 @@ namespace UGUIDraging
         public event Action<UGUIDrag, PointerEventData> OnDragAction;
         public event Action<UGUIDrag, PointerEventData> OnEndDragAction;
         public event Action<UGUIDrag> OnTweenOverAction;
-        // A drag cut short by disabling or destroying this component; no end events follow.
-        internal event Action<UGUIDrag> OnDragCut;
 
         internal bool isDragging;
         // Home is where the last drag began; the default is where it stood at first.
@@ -55,19 +53,12 @@ namespace UGUIDraging
             }
             // Local, so home follows a bar that slides in later.
             m_HomePos = m_DefaultPos = dragTarget.localPosition;
-            orginToTriggerOffset = dragTarget.position - triggerPos.position;
         }
 
+        // A drag cut short by disabling or destroying this component ends with no end events.
         void OnDisable()
         {
-            if (isDragging)
-            {
-                isDragging = false;
-                if (OnDragCut != null)
-                {
-                    OnDragCut(this);
-                }
-            }
+            isDragging = false;
         }
 
         public void OnBeginDrag(PointerEventData eventData)
