@@ -13,7 +13,7 @@ public class SpriteDrag : MonoBehaviour
     // true: the target's origin sits on the mouse; false: it keeps the offset it was grabbed at.
     public bool isDragOriginPoint;
     public Vector2 dragOffset;
-    // Added to the target's starting z while it is dragged.
+    // Added to the target's starting z when it is dragged.
     public float dragOffsetZ;
 
     public event Action<SpriteDrag> OnBeginDragAction;
