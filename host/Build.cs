@@ -1,4 +1,6 @@
 using System;
+using Spine.Unity;
+using UGUIDraging;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -39,6 +41,91 @@ public static partial class Builders
             button.onClick.AddListener(onClick);
         }
         return button;
+    }
+
+    public static RectTransform Rt(GameObject go)
+    {
+        return (RectTransform)go.transform;
+    }
+
+    public static BoxCollider2D Box(GameObject go, float w, float h)
+    {
+        var box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h);
+        return box;
+    }
+
+    // A UI tool moved by its UGUIDrag.
+    public static T Tool<T>(GameObject go) where T : BaseTool
+    {
+        var drag = go.AddComponent<UGUIDrag>();
+        T tool = go.AddComponent<T>();
+        tool.drager = drag;
+        return tool;
+    }
+
+    // A UI tool tested against the colliders; onTrigger -> the handler.
+    public static CollisionTriggerTool Tool(GameObject go, UnityAction<CollisionTriggerTool> onTrigger, params Collider2D[] colliders)
+    {
+        var tool = Tool<CollisionTriggerTool>(go);
+        tool.colliders = colliders;
+        tool.onTrigger.AddListener(onTrigger);
+        return tool;
+    }
+
+    // Prefab wiring is copied by Instantiate only for delegates bound to an object, so handlers
+    // that need an argument are static methods bound to it.
+    public static UnityAction Bind<T>(UnityAction<T> handler, T arg) where T : UnityEngine.Object
+    {
+        return (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), arg, handler.Method);
+    }
+
+    // A bar of icons named prefix + index, each raising handler with its object; with icon, an
+    // "Icon" child shows the sprite icon + index.
+    public static RectTransform IconBar(string name, Transform parent, string prefix, int first, int count, UnityAction<GameObject> handler, float x = 0, string icon = null)
+    {
+        RectTransform bar = Panel(name, parent, x);
+        bar.sizeDelta = new Vector2(100, count * 110);
+        for (int i = 0; i < count; i++)
+        {
+            GameObject go = Ui(prefix + (first + i), bar, 0, (count - 1) * 55 - i * 110);
+            go.AddComponent<ToolIconButton>().onClick.AddListener(handler);
+            if (icon != null)
+            {
+                Ui("Icon", go.transform).GetComponent<Image>().sprite = Art(icon + (first + i));
+            }
+        }
+        return bar;
+    }
+
+    // The second bar's ScrollBar/Viewport/Content, where the UI controllers show a bar of icons.
+    public static RectTransform SecondBarContent(Transform secondBar)
+    {
+        return Panel("Content", Panel("Viewport", Panel("ScrollBar", secondBar)));
+    }
+
+    public static SkeletonAnimation Skeleton(string name, Transform parent, bool hidden, float x = 0, float y = 0)
+    {
+        GameObject go = Obj(name, parent, x, y);
+        if (hidden)
+        {
+            go.transform.localScale = Vector3.zero;
+        }
+        return go.AddComponent<SkeletonAnimation>();
+    }
+
+    // A story's talk UI: the two bubbles at scale zero and the next button hidden until the
+    // story shows them.
+    public static TalkUIController Talk(Transform parent)
+    {
+        var talk = Obj("TalkUI", parent).AddComponent<TalkUIController>();
+        talk.left = Rt(Ui("Left", talk.transform, -300, 200));
+        talk.right = Rt(Ui("Right", talk.transform, 300, 200));
+        talk.left.localScale = talk.right.localScale = Vector3.zero;
+        talk.nextBtn = Rt(Btn("Next", talk.transform, talk.OnClickNext, 500, -250).gameObject);
+        talk.nextBtn.gameObject.SetActive(false);
+        talk.gameObject.SetActive(false);
+        return talk;
     }
 
     public static Text Label(string name, Transform parent, float x = 0, float y = 0)

@@ -1,6 +1,4 @@
-using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -20,47 +18,24 @@ public static partial class Builders
         SceneManager.Register("MapPage", BuildMap);
     }
 
-    // A home button: a RawImage with a Button wired to the handler.
-    static RawImage HomeBtn(string name, Transform parent, UnityAction onClick, float x, float y)
-    {
-        RawImage image = Panel(name, parent, x, y).gameObject.AddComponent<RawImage>();
-        if (onClick != null)
-        {
-            image.gameObject.AddComponent<Button>().onClick.AddListener(onClick);
-        }
-        return image;
-    }
-
-    static SkeletonAnimation Skeleton(string name, Transform parent, bool hidden)
-    {
-        GameObject go = Obj(name, parent);
-        if (hidden)
-        {
-            go.transform.localScale = Vector3.zero;
-        }
-        return go.AddComponent<SkeletonAnimation>();
-    }
-
     static void BuildHome()
     {
         HomePageManager page = Obj("HomePage").AddComponent<HomePageManager>();
         Particles(page);
         page.bgMusic = Resources.Load<AudioClip>("Home/bgm");
         page.privacyUrl = "https://example.com/privacy";
-        page.bg = Spr("Bg", page.transform, 0, 0, 1280, 720, false);
         page.StartPage = Skeleton("StartPage", page.transform, false);
         page.Logo = Skeleton("Logo", page.transform, true);
         page.Standby = Skeleton("Standby", page.transform, true);
         Transform ui = Panel("UI", page.transform);
         page.ShowUI = Anim(ui.gameObject, "ShowUI");
-        page.btnPlay = HomeBtn("btnPlay", ui, page.OnClickPlay, 0, -200);
+        page.btnPlay = Panel("btnPlay", ui, 0, -200).gameObject.AddComponent<RawImage>();
+        page.btnPlay.gameObject.AddComponent<Button>().onClick.AddListener(page.OnClickPlay);
         Particle("Particle", Obj("PlayParticle", page.btnPlay.transform).AddComponent<Particle2DUGUI>().transform);
-        page.btnArrow = HomeBtn("btnArrow", page.btnPlay.transform, null, 0, 0);
-        page.btnReset = HomeBtn("btnReset", ui, page.OnClickReset, -560, 300);
-        page.btnRateUs = HomeBtn("btnRateUs", ui, page.OnClickRateus, -440, 300);
-        page.btnPrivacy = HomeBtn("btnPrivacy", ui, page.OnClickPrivacy, -320, 300);
-        // HomePageManager has no handler for the store button.
-        page.btnStore = HomeBtn("btnStore", ui, null, 560, 300);
+        page.btnArrow = Panel("btnArrow", page.btnPlay.transform).gameObject.AddComponent<RawImage>();
+        Btn("btnReset", ui, page.OnClickReset, -560, 300);
+        Btn("btnRateUs", ui, page.OnClickRateus, -440, 300);
+        Btn("btnPrivacy", ui, page.OnClickPrivacy, -320, 300);
     }
 
     static void BuildMap()
@@ -75,8 +50,6 @@ public static partial class Builders
         view.mapStatusCurrent = Art("Map/status_current");
         view.mapStatusClick = Art("Map/status_click");
         view.container = Obj("Map", view.transform).transform;
-        Spr("Bg", view.container, 0, 0, 1280, 720, false);
-        Spr("Road", view.container, 0, -60, 1200, 400, false);
         // Locked markers are gray with their colliders off; Awake turns the unlocked ones on.
         view.roadLvs = Obj("roadLvs", view.container).transform;
         for (int i = 0; i < MapMarkers.Length; i++)
@@ -98,9 +71,9 @@ public static partial class Builders
         MapUIController ui = Panel("MapUI").gameObject.AddComponent<MapUIController>();
         page.uiController = ui;
         // The buttons slide in from off screen; only the sound toggle has a handler.
-        ui.btnHome = (RectTransform)Ui("btnHome", ui.transform, -580, 60).transform;
-        ui.btnMoregame = (RectTransform)Ui("btnMoregame", ui.transform, -460, 60).transform;
+        ui.btnHome = Rt(Ui("btnHome", ui.transform, -580, 60));
+        ui.btnMoregame = Rt(Ui("btnMoregame", ui.transform, -460, 60));
         ui.btnSound = Ui("btnSound", ui.transform, 580, 60).AddComponent<Toggle>();
-        ui.btnStore = (RectTransform)Ui("btnStore", ui.transform, 700, 0).transform;
+        ui.btnStore = Rt(Ui("btnStore", ui.transform, 700, 0));
     }
 }

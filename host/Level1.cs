@@ -1,10 +1,8 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UGUIDraging;
 
 // Level1, the makeup level: Bella's face parts, the tool bar and its second bar, the corner
 // buttons; and the eye, mouth and bag popups it opens.
@@ -20,7 +18,6 @@ public static partial class Builders
 
     static void BuildLevel1()
     {
-        MainCamera();
         var page = Obj("MakeupPage").AddComponent<MakeupPageManager>();
         Particles(page);
         page.ringParticle = Particle("ringParticle", page.transform);
@@ -71,20 +68,21 @@ public static partial class Builders
         var ui = page.uiController = Panel("UI").gameObject.AddComponent<MakeupUIController>();
         Transform uiT = ui.transform;
         RectTransform left = Panel("Left", uiT, -640), top = Panel("Top", uiT, 0, 360);
-        ui.btnHome = L1Rt(Ui("Home", top, -560, 60));
-        ui.btnStore = L1Rt(Ui("Store", top, 560, 60));
-        ui.btnMoregame = L1Rt(Ui("MoreGame", top, 450, 60));
-        ui.btnProgress = L1Rt(Ui("Progress", Panel("Right", uiT, 640), 90, 150));
+        ui.btnHome = Rt(Ui("Home", top, -560, 60));
+        ui.btnStore = Rt(Ui("Store", top, 560, 60));
+        ui.btnMoregame = Rt(Ui("MoreGame", top, 450, 60));
+        ui.btnProgress = Rt(Ui("Progress", Panel("Right", uiT, 640), 90, 150));
         ui.btnProgress.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.ShowProgressPopup(ui.btnProgress));
-        view.schoolBag = Btn("SchoolBag", view.transform, () => ui.ShowBagPopup(view.schoolBag), 4.5f, -2.4f).transform;
-        view.schoolBag.localScale = Vector3.one * 0.01f;
-        ui.handTip = L1Rt(Ui("HandTip", uiT));
+        Transform bag = Btn("SchoolBag", view.transform, null, 4.5f, -2.4f).transform;
+        bag.GetComponent<Button>().onClick.AddListener(() => ui.ShowBagPopup(bag));
+        bag.localScale = Vector3.one * 0.01f;
+        ui.handTip = Rt(Ui("HandTip", uiT));
         ui.handTip.gameObject.SetActive(false);
         // Child 0 is the bar's back; the six tools follow, the dye tool hidden under the comb.
-        RectTransform bar = ui.firstBar = L1Rt(Ui("FirstBar", left, -90, 0, 120, 700));
+        RectTransform bar = ui.firstBar = Rt(Ui("FirstBar", left, -90, 0, 120, 700));
         Ui("BarBack", bar, 0, 0, 120, 700);
         L1Trigger("Comb", bar, 250, view.OnHoverHair, view.hair.GetComponent<Collider2D>());
-        var dye = L1Tool<ScribbleTool>("HairDye", bar, 0, 250);
+        var dye = Tool<ScribbleTool>(Ui("HairDye", bar, 0, 250));
         dye.painterCanvas = view.hair;
         dye.draggingTip = L1Sprite("HairTip", b, 0, 3f).gameObject;
         dye.draggingTip.SetActive(false);
@@ -103,11 +101,11 @@ public static partial class Builders
         // Bar-local points over the cheeks (Bella at x 90, the bar at -555).
         ui.movePos = new[] { new Vector3(575, 90), new Vector3(715, 90), new Vector3(575, 80), new Vector3(715, 80) };
         L1Trigger("Lipstick", bar, -230, view.OnHoverMouthZone, mouthZone);
-        ui.secondBar = L1Rt(Ui("SecondBar", left, -120, 0, 120, 700));
-        Panel("Content", Panel("Viewport", Panel("ScrollBar", ui.secondBar))).sizeDelta = new Vector2(100, 500);
+        ui.secondBar = Rt(Ui("SecondBar", left, -120, 0, 120, 700));
+        SecondBarContent(ui.secondBar);
         Btn("Back", ui.secondBar, ui.HideSecondBar, 0, 300);
-        ui.colorHairIcons = L1Bar("HairColors", uiT, "HairColor_", 0, 4, go => view.ChangeHairColor(int.Parse(go.name.Substring(go.name.LastIndexOf('_') + 1))));
-        ui.blusherIcons = L1Bar("Blushers", uiT, "Blusher_", 1, 3, view.ChangeBlusher);
+        ui.colorHairIcons = IconBar("HairColors", uiT, "HairColor_", 0, 4, go => view.ChangeHairColor(int.Parse(go.name.Substring(go.name.LastIndexOf('_') + 1))));
+        ui.blusherIcons = IconBar("Blushers", uiT, "Blusher_", 1, 3, view.ChangeBlusher);
         BuildMakeupStory(page);
     }
 
@@ -115,19 +113,18 @@ public static partial class Builders
     {
         var p = Popup<MakeupEyePopupController>("MakeupEyePopup");
         RectTransform c = p.container;
-        Ui("Head", c, 0, 0, 700, 500);
         p.eyeshadowPaint = L1Painter("EyeshadowPaint", c, 0, 60, 400, 160, 40);
         p.eyelash = Ui("Eyelash", c, 0, 140).GetComponent<Image>();
         p.stick = Ui("EyeSticker", c, 120, 20).GetComponent<Image>();
         p.eyeContainer = Obj("EyeDecor", c, 0, 60).transform;
         Obj("Diamods", p.eyeContainer);
-        RectTransform colors = L1Bar("EyeColors", c, "EyeColor_", -1, 3, p.ChangeEyeshadowColor, -450);
+        RectTransform colors = IconBar("EyeColors", c, "EyeColor_", -1, 3, p.ChangeEyeshadowColor, -450);
         for (int i = 1; i < 3; i++)
         {
             colors.GetChild(i).GetComponent<Image>().color = Color.HSVToRGB(i * 0.3f, 0.8f, 1);
         }
-        L1Bar("EyeStickers", c, "Sticker_", 1, 2, p.ChangeSticker, 330, "eyesticker_");
-        L1Bar("Eyelashes", c, "Eyelash_", 1, 2, p.ChangeEyelash, 450, "eyelash_");
+        IconBar("EyeStickers", c, "Sticker_", 1, 2, p.ChangeSticker, 330, "eyesticker_");
+        IconBar("Eyelashes", c, "Eyelash_", 1, 2, p.ChangeEyelash, 450, "eyelash_");
         Btn("Reset", c, p.OnClickResetButton, -300, -220);
         Btn("Close", c, p.Close, 300, 220);
         return p.gameObject;
@@ -137,24 +134,22 @@ public static partial class Builders
     {
         var p = Popup<MakeupLisptickPopupController>("MakeupMouthPopup");
         RectTransform c = p.container;
-        p.head = Ui("Head", c, 0, 0, 700, 500).GetComponent<Image>();
         // The gems' drop area: a collider on the UI layer, in world units like the game view.
         p.mouthContainer = Obj("MouthDecor", c, 0, -20).transform;
         p.mouthContainer.localScale = Vector3.one * 100;
         p.mouthContainer.gameObject.layer = LayerMask.NameToLayer("UI");
-        p.mouthContainer.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(3, 1.6f);
+        Box(p.mouthContainer.gameObject, 3, 1.6f);
         Obj("Diamods", p.mouthContainer);
         p.lisptickPaint = L1Painter("LipstickPaint", c, 0, -20, 300, 120, 40);
-        p.mouthlight = L1Sprite("LipLight", c, 0, -20);
         p.sticker = L1Sprite("LipSticker", c, 0, -20);
         p.secondContent = Panel("Content", c, 450, 0);
-        p.lisptickIcon = L1Bar("Lipsticks", c, "Lipstick_", -1, 4, p.ChangeLipstickColor);
-        p.stickercolorIcons = L1Bar("Stickers", c, "Sticker_", 1, 2, p.ChangeMouthSticker);
-        p.tiezhiIcons = L1Bar("Gems", c, "Gem_", 1, 2, p.AddDiamod, 0, "diamod_");
-        Btn("TabLipstick", c, L1Bind(L1ShowMouthBar, p.lisptickIcon), -450, 150);
-        Btn("TabSticker", c, L1Bind(L1ShowMouthBar, p.stickercolorIcons), -450, 0);
-        Btn("TabGem", c, L1Bind(L1ShowMouthBar, p.tiezhiIcons), -450, -150);
-        p.handTip = L1Rt(Ui("HandTip", c, -60, -80));
+        p.lisptickIcon = IconBar("Lipsticks", c, "Lipstick_", -1, 4, p.ChangeLipstickColor);
+        p.stickercolorIcons = IconBar("Stickers", c, "Sticker_", 1, 2, p.ChangeMouthSticker);
+        p.tiezhiIcons = IconBar("Gems", c, "Gem_", 1, 2, p.AddDiamod, 0, "diamod_");
+        Btn("TabLipstick", c, Bind(L1ShowMouthBar, p.lisptickIcon), -450, 150);
+        Btn("TabSticker", c, Bind(L1ShowMouthBar, p.stickercolorIcons), -450, 0);
+        Btn("TabGem", c, Bind(L1ShowMouthBar, p.tiezhiIcons), -450, -150);
+        p.handTip = Rt(Ui("HandTip", c, -60, -80));
         p.handTip.gameObject.SetActive(false);
         Btn("Reset", c, p.OnClickResetButton, -300, -220);
         Btn("Close", c, p.Close, 300, 220);
@@ -167,18 +162,15 @@ public static partial class Builders
         RectTransform c = p.container;
         p.preloadSpritePaths = new[] { "Level2/lv2_0011.png" };
         p.Bg = Ui("Bg", c, 0, 0, 900, 600).GetComponent<Image>();
-        p.SchoolBag = Ui("Bag", c, -200, -150, 250, 200).transform;
-        p.Basket = Ui("Basket", c, 200, -150, 250, 200).transform;
-        p.SchoolBag.gameObject.AddComponent<BoxCollider2D>().size = p.Basket.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(250, 200);
+        Collider2D bag = Box(Ui("Bag", c, -200, -150, 250, 200), 250, 200), basket = Box(Ui("Basket", c, 200, -150, 250, 200), 250, 200);
+        p.SchoolBag = bag.transform;
         p.ItemParent = Panel("Items", c, 0, 150);
         p.ItemInfo = new PackBagPopupController.ItemAnimInfo[6];
         for (int i = 0; i < 6; i++)
         {
-            var item = L1Tool<CollisionTriggerTool>("Item_" + i, p.ItemParent, i * 110 - 275, 0);
             // Items 0-3 go into the bag, the rest into the basket.
-            item.colliders = new[] { (i < 4 ? p.SchoolBag : p.Basket).GetComponent<Collider2D>() };
-            item.onTrigger.AddListener(L1ItemToContainer);
-            item.gameObject.AddComponent<Button>().onClick.AddListener(L1Bind(L1ShadowItem, item.transform));
+            var item = Tool(Ui("Item_" + i, p.ItemParent, i * 110 - 275, 0), L1ItemToContainer, i < 4 ? bag : basket);
+            item.gameObject.AddComponent<Button>().onClick.AddListener(Bind(L1ShadowItem, item.transform));
             p.ItemInfo[i] = new PackBagPopupController.ItemAnimInfo { position = new Vector3(i % 4 * 40 - 60, 0), scale = Vector3.one * 0.6f, rotation = new Vector3(0, 0, i * 15) };
         }
         p.DragMask = Ui("DragMask", c, 0, 0, 900, 600);
@@ -188,13 +180,7 @@ public static partial class Builders
         return p.gameObject;
     }
 
-    // Prefab wiring is copied by Instantiate only for delegates bound to an object, so handlers
-    // that need an argument are static methods bound to it.
-    static UnityAction L1Bind<T>(UnityAction<T> handler, T arg) where T : UnityEngine.Object
-    {
-        return (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), arg, handler.Method);
-    }
-
+    // Handlers bound to their argument (see Bind).
     static void L1ShowMouthBar(RectTransform bar)
     {
         bar.root.GetComponent<MakeupLisptickPopupController>().ShowSecondBar(bar);
@@ -208,11 +194,6 @@ public static partial class Builders
     static void L1ShadowItem(Transform item)
     {
         item.root.GetComponent<PackBagPopupController>().ShadowItem(item);
-    }
-
-    static RectTransform L1Rt(GameObject go)
-    {
-        return (RectTransform)go.transform;
     }
 
     static SpriteRenderer L1Sprite(string name, Transform parent, float x, float y, float w = 1, float h = 1, bool collider = false)
@@ -239,45 +220,14 @@ public static partial class Builders
         {
             Obj(name + "Point" + i, zone.transform, (i - 1.5f) * w / 5, i % 3 == 0 ? 0 : h / 4);
         }
-        var box = zone.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(w, h);
-        return box;
-    }
-
-    static T L1Tool<T>(string name, Transform parent, float x, float y) where T : BaseTool
-    {
-        GameObject go = Ui(name, parent, x, y);
-        var drag = go.AddComponent<UGUIDrag>();
-        T tool = go.AddComponent<T>();
-        tool.drager = drag;
-        return tool;
+        return Box(zone, w, h);
     }
 
     // A tool firing every tick while over its colliders.
     static CollisionTriggerTool L1Trigger(string name, Transform bar, float y, UnityAction<CollisionTriggerTool> handler, params Collider2D[] colliders)
     {
-        var tool = L1Tool<CollisionTriggerTool>(name, bar, 0, y);
+        var tool = Tool(Ui(name, bar, 0, y), handler, colliders);
         tool.sendEveryFrame = true;
-        tool.colliders = colliders;
-        tool.onTrigger.AddListener(handler);
         return tool;
-    }
-
-    // A bar of icons named prefix + index, each raising handler with its object; with icon, an
-    // "Icon" child shows the sprite icon + index.
-    static RectTransform L1Bar(string name, Transform parent, string prefix, int first, int count, UnityAction<GameObject> handler, float x = 0, string icon = null)
-    {
-        RectTransform bar = Panel(name, parent, x);
-        bar.sizeDelta = new Vector2(100, count * 110);
-        for (int i = 0; i < count; i++)
-        {
-            GameObject go = Ui(prefix + (first + i), bar, 0, (count - 1) * 55 - i * 110);
-            go.AddComponent<ToolIconButton>().onClick.AddListener(handler);
-            if (icon != null)
-            {
-                Ui("Icon", go.transform).GetComponent<Image>().sprite = Art(icon + (first + i));
-            }
-        }
-        return bar;
     }
 }

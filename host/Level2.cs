@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using UGUIDraging;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -13,16 +12,6 @@ public static partial class Builders
     {
         SceneManager.Register("Level2", BuildLevel2);
         Prefab("TimetablePopup", BuildTimetablePopup);
-    }
-
-    // A UI tool: dragged by its UGUIDrag, tested against the colliders, onTrigger -> the handler.
-    static CollisionTriggerTool Tool(GameObject go, UnityEngine.Events.UnityAction<CollisionTriggerTool> onTrigger, params Collider2D[] colliders)
-    {
-        var tool = go.AddComponent<CollisionTriggerTool>();
-        tool.drager = go.AddComponent<UGUIDrag>();
-        tool.colliders = colliders;
-        tool.onTrigger.AddListener(onTrigger);
-        return tool;
     }
 
     static void BuildLevel2()
@@ -63,10 +52,10 @@ public static partial class Builders
         // The UI, its left edge at x = -640.
         Transform canvas = Panel("Canvas", null, -640, 0);
         var ui = page.m_UiController = Add<ClassRoomUIController>(canvas.gameObject);
-        ui.m_BtnHome = (RectTransform)Ui("BtnHome", canvas, 60, 420).transform;
-        ui.m_BtnStore = (RectTransform)Ui("BtnStore", canvas, 180, 420).transform;
-        ui.m_BtnMoregame = (RectTransform)Ui("BtnMoregame", canvas, 60, 320).transform;
-        ui.m_BtnProgress = (RectTransform)Btn("BtnProgress", canvas, null, 1380, 250).transform;
+        ui.m_BtnHome = Rt(Ui("BtnHome", canvas, 60, 420));
+        ui.m_BtnStore = Rt(Ui("BtnStore", canvas, 180, 420));
+        ui.m_BtnMoregame = Rt(Ui("BtnMoregame", canvas, 60, 320));
+        ui.m_BtnProgress = Rt(Btn("BtnProgress", canvas, null, 1380, 250).gameObject);
         ui.m_BtnProgress.GetComponent<Button>().onClick.AddListener(() => ui.ShowProgressPopup(ui.m_BtnProgress));
         RectTransform bar = ui.m_FirstBar = Panel("FirstBar", canvas, -90, 0);
         Ui("Bg", bar, 0, 0, 150, 650);
@@ -83,19 +72,17 @@ public static partial class Builders
         tool5.onDragBegin.AddListener(game.OnTool5DragBegin);
         tool5.onDragEnd.AddListener(game.OnTool5DragEnd);
         ui.m_SecondBar = Panel("SecondBar", canvas, -120, 0);
-        Panel("Content", Panel("Viewport", Panel("ScrollBar", ui.m_SecondBar)));
+        SecondBarContent(ui.m_SecondBar);
         // The opened bag: books below lift straight up to the bag's Top, then go to their
         // same-named slots; the last one closes the bag.
         RectTransform bag = ui.m_SchoolBag = Panel("SchoolBag", canvas, 640, 0);
-        var top = Ui("Top", bag, 0, -60, 500, 40).AddComponent<BoxCollider2D>();
-        top.size = new Vector2(500, 40);
+        var top = Box(Ui("Top", bag, 0, -60, 500, 40), 500, 40);
         Transform slots = Panel("Slots", bag), books = Panel("Books", bag);
         var colliders = new List<Collider2D> { top };
         ui.SchoolImg = new Sprite[3];
         for (int i = 1; i <= 3; i++)
         {
-            var slot = Ui("Book_" + i, slots, i * 150 - 300, 120).AddComponent<BoxCollider2D>();
-            slot.size = new Vector2(100, 100);
+            var slot = Box(Ui("Book_" + i, slots, i * 150 - 300, 120), 100, 100);
             Ui("Book", slot.transform).SetActive(false);
             colliders.Add(slot);
             ui.SchoolImg[i - 1] = Art("Level2/book" + i + "_up");
@@ -119,27 +106,22 @@ public static partial class Builders
     {
         var popup = Popup<TimetablePopup>("TimetablePopup");
         popup.m_DragStartSlot = new List<RectTransform>();
-        popup.m_DragEndSlot = new List<RectTransform>();
         popup.m_DragItemList = new List<RectTransform>();
         int[] starts = { 2, 4, 0, 3, 1 };
         for (int i = 0; i < 5; i++)
         {
-            var end = Ui("End" + (i + 1), popup.container, i * 120 - 240, 100).AddComponent<BoxCollider2D>();
-            end.size = new Vector2(100, 100);
+            var end = Box(Ui("End" + (i + 1), popup.container, i * 120 - 240, 100), 100, 100);
             GameObject tip = Ui("Tip", end.transform);
             Anim(tip, "Tip");
             tip.SetActive(false);
-            popup.m_DragEndSlot.Add((RectTransform)end.transform);
             popup.m_DragStartSlot.Add(Panel("Start" + (i + 1), popup.container, starts[i] * 120 - 240, -200));
             var piece = Tool(Ui("Piece" + (i + 1), popup.container), popup.OnItemHover, end);
             piece.draggingTips = new[] { tip };
             piece.enabled = piece.drager.enabled = false;
             piece.transform.localScale = Vector3.one * (i < 3 ? 1 : 0.5f);
-            popup.m_DragItemList.Add((RectTransform)piece.transform);
+            popup.m_DragItemList.Add(Rt(piece.gameObject));
         }
-        var progress = Label("Progress", popup.container, 0, 250);
-        progress.text = "0 / 5";
-        popup.m_Progress = progress.transform;
+        popup.m_Progress = Label("Progress", popup.container, 0, 250).transform;
         Btn("Close", popup.container, popup.Close, 300, 300);
         return popup.gameObject;
     }

@@ -1,5 +1,3 @@
-using Spine.Unity;
-using UGUIDraging;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -19,28 +17,11 @@ public static partial class Builders
         Prefab("KeyPopup", BuildLibKeyPopup);
     }
 
-    // A UI object dragged by its UGUIDrag and tested against the colliders; onTrigger -> handler.
-    static CollisionTriggerTool LibTool(GameObject go, UnityAction<CollisionTriggerTool> onTrigger, params Collider2D[] colliders)
-    {
-        var tool = go.AddComponent<CollisionTriggerTool>();
-        tool.drager = go.AddComponent<UGUIDrag>();
-        tool.colliders = colliders;
-        tool.onTrigger.AddListener(onTrigger);
-        return tool;
-    }
-
-    static BoxCollider2D LibBox(GameObject go, float w, float h)
-    {
-        var box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(w, h);
-        return box;
-    }
-
     // A first-bar item with its hand tip; locked-looking items carry a "Select" cover and start
     // with the drag off until EnableMenuItem.
     static CollisionTriggerTool LibBarItem(Transform bar, string name, float y, bool select, UnityAction<CollisionTriggerTool> onTrigger, params Collider2D[] colliders)
     {
-        var tool = LibTool(Ui(name, bar, 0, y), onTrigger, colliders);
+        var tool = Tool(Ui(name, bar, 0, y), onTrigger, colliders);
         Ui("UIHandTips", tool.transform, 40, -30).SetActive(!select);
         if (select)
         {
@@ -85,8 +66,7 @@ public static partial class Builders
         view.DarkBg = Spr("DarkBg", room, 0, 0, 0, 0, false).gameObject;
         view.DarkBg.SetActive(false);
         // The story: Ashley (hidden until it starts), the white light, the talk and the skip.
-        page.skeletonAnim = Add<SkeletonAnimation>(Obj("Ashley", page.transform, -300, -100));
-        page.skeletonAnim.transform.localScale = Vector3.zero;
+        page.skeletonAnim = Skeleton("Ashley", page.transform, true, -300, -100);
         page.witeLight = Spr("WhiteLight", page.transform, 0, 0, 0, 0, false);
         Anim(page.witeLight.gameObject, "WhiteLight");
         page.witeLight.gameObject.SetActive(false);
@@ -98,13 +78,13 @@ public static partial class Builders
         page.paperNotice = Ui("PaperNotice", canvas, 1040, -100);
         page.lightNotice.SetActive(false);
         page.paperNotice.SetActive(false);
-        ui.btnHome = (RectTransform)Ui("BtnHome", canvas, 60, 420).transform;
-        ui.btnStore = (RectTransform)Ui("BtnStore", canvas, 180, 420).transform;
-        ui.btnMoregame = (RectTransform)Ui("BtnMoregame", canvas, 60, 320).transform;
-        ui.btnProgress = (RectTransform)Btn("BtnProgress", canvas, null, 1380, 250).transform;
+        ui.btnHome = Rt(Ui("BtnHome", canvas, 60, 420));
+        ui.btnStore = Rt(Ui("BtnStore", canvas, 180, 420));
+        ui.btnMoregame = Rt(Ui("BtnMoregame", canvas, 60, 320));
+        ui.btnProgress = Rt(Btn("BtnProgress", canvas, null, 1380, 250).gameObject);
         ui.btnProgress.GetComponent<Button>().onClick.AddListener(() => ui.ShowProgressPopup(ui.btnProgress));
         ui.secondBar = Panel("SecondBar", canvas, -120, 0);
-        Panel("Content", Panel("Viewport", Panel("ScrollBar", ui.secondBar)));
+        SecondBarContent(ui.secondBar);
         // The garbage piles with their numbered colliders, and the rag's tips over them.
         ui.garbage = Panel("Garbage", canvas, 640, 0);
         var piles = new Collider2D[3];
@@ -112,7 +92,7 @@ public static partial class Builders
         for (int i = 0; i < 3; i++)
         {
             float x = i * 250 - 250, y = i == 1 ? -300 : -250;
-            piles[i] = LibBox(Ui("Garbage" + (i + 1), ui.garbage, x, y), 100, 80);
+            piles[i] = Box(Ui("Garbage" + (i + 1), ui.garbage, x, y), 100, 80);
             tips[i] = Ui("Tip" + (i + 1), ui.garbage, x, y + 80);
             tips[i].SetActive(false);
         }
@@ -152,8 +132,7 @@ public static partial class Builders
         check.brushSize = 60;
         view.Pen = Ui("Pen", box, -300, 0, 60, 120);
         Anim(view.Pen, "PenShake");
-        var pen = view.Pen.AddComponent<DragPaintTool>();
-        pen.drager = view.Pen.AddComponent<UGUIDrag>();
+        var pen = Tool<DragPaintTool>(view.Pen);
         pen.check = check;
         pen.renderTexture = painter;
         pen.touchPos = Panel("Tip", view.Pen.transform);
@@ -165,12 +144,8 @@ public static partial class Builders
         view.PenNotice = Ui("PenNotice", box, -200, -60);
         paperUi.SetActive(false);
 
-        var talk = page.talkUI = Add<TalkUIController>(Panel("TalkUI", canvas, 640, 0).gameObject);
-        talk.left = (RectTransform)Ui("Left", talk.transform, -300, 200).transform;
-        talk.right = (RectTransform)Ui("Right", talk.transform, 300, 200).transform;
-        Label("Text", talk.right);
-        talk.nextBtn = (RectTransform)Btn("Next", talk.transform, talk.OnClickNext, 500, -250).transform;
-        talk.gameObject.SetActive(false);
+        page.talkUI = Talk(canvas);
+        Label("Text", page.talkUI.right);
         page.skip = Add<UITouchScale>(Ui("Skip", canvas, 1200, 300));
         page.skip.gameObject.SetActive(false);
     }
@@ -179,11 +154,11 @@ public static partial class Builders
     static GameObject BuildLibShredderPopup()
     {
         var popup = Popup<PaperShredderPopUp>("PaperShredderPopUp");
-        var shredder = LibBox(Ui("Shredder", popup.container, 250, 0, 150, 150), 150, 150);
+        var shredder = Box(Ui("Shredder", popup.container, 250, 0, 150, 150), 150, 150);
         popup.papers = Panel("Papers", popup.container);
         for (int i = 0; i < 3; i++)
         {
-            LibTool(Ui("Sheet" + (i + 1), popup.papers, -250, 120 - i * 120), popup.OnPaperInShredder, shredder);
+            Tool(Ui("Sheet" + (i + 1), popup.papers, -250, 120 - i * 120), popup.OnPaperInShredder, shredder);
         }
         return popup.gameObject;
     }
@@ -199,15 +174,15 @@ public static partial class Builders
         var slots = new Collider2D[5];
         for (int i = 0; i < 5; i++)
         {
-            slots[i] = LibBox(Ui("Book" + (i + 1), shelf, i * 110 - 220, 100, 80, 100), 80, 100);
+            slots[i] = Box(Ui("Book" + (i + 1), shelf, i * 110 - 220, 100, 80, 100), 80, 100);
             popup.particlsPos[i] = slots[i].transform.localPosition;
         }
         for (int i = 0; i < 5; i++)
         {
             popup.booksPos[i] = new Vector3(i * 110 - 220, -150, 0);
             GameObject book = Ui("Book" + (i + 1), shelf, i * 110 - 220, -150, 80, 100);
-            LibTool(book, popup.OnBoxInBook, slots[i]);
-            popup.books[i] = (RectTransform)book.transform;
+            Tool(book, popup.OnBoxInBook, slots[i]);
+            popup.books[i] = Rt(book);
         }
         return popup.gameObject;
     }
@@ -224,16 +199,16 @@ public static partial class Builders
         {
             float y = 150 - i * 60;
             GameObject handle = Ui("Line" + (i + 1), popup.container, -300, y, 40, 40);
-            LibBox(handle, 40, 40);
+            Box(handle, 40, 40);
             var line = handle.AddComponent<DragLine>();
             line.dragTarget = Panel("Wire", handle.transform);
             line.dragTarget.gameObject.AddComponent<Image>();
             line.dragTarget.pivot = new Vector2(0, 0.5f);
             line.dragTarget.sizeDelta = new Vector2(50, 20);
-            line.targetBox = LibBox(Ui("Box" + (i + 1), popup.container, 0, y, 100, 50), 100, 50);
+            line.targetBox = Box(Ui("Box" + (i + 1), popup.container, 0, y, 100, 50), 100, 50);
             // A persistent call with the line's index: bound to the line, so a copy's line calls
             // its own popup.
-            line.BoxCollision.AddListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), line, ((UnityAction<DragLine>)LibLineHit).Method));
+            line.BoxCollision.AddListener(Bind<DragLine>(LibLineHit, line));
             popup.LineObj[i] = line.dragTarget.gameObject;
             GameObject done = popup.LineCompleteObj[i] = Ui("Done", handle.transform, 150, 0, 300, 20);
             done.transform.localScale = new Vector3(0, 1, 1);
@@ -261,12 +236,12 @@ public static partial class Builders
         popup.particlePos = new Vector3[5];
         for (int i = 0; i < 5; i++)
         {
-            var slot = LibBox(Ui("key" + (i + 1), top, i * 100 - 200, 150, 80, 80), 80, 80);
+            var slot = Box(Ui("key" + (i + 1), top, i * 100 - 200, 150, 80, 80), 80, 80);
             popup.particlePos[i] = slot.transform.localPosition;
             popup.keyPos[i] = new Vector3(i * 100 - 200, -150, 0);
             GameObject key = Ui("Key" + (i + 1), popup.container, i * 100 - 200, -150, 60, 100);
             key.transform.localScale = Vector3.one * 0.5f;
-            LibTool(key, popup.OnKeyInCollision, slot);
+            Tool(key, popup.OnKeyInCollision, slot);
             popup.keys[i] = key.transform;
         }
         GameObject glow = Ui("Image (3)", top.Find("key4"));

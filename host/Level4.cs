@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UGUIDraging;
 
 // Level4, the canteen: the page, its bar with the drink menu, the counter and the cup; and the drink popup.
 public static partial class Builders
@@ -25,11 +24,7 @@ public static partial class Builders
             var ui = Obj("UI", page.transform).AddComponent<SchoolCanteenUIController>();
             page.schoolCanteenUIContoller = ui;
             ui.firstBar = Panel("FirstBar", ui.transform, -560, 0);
-            GameObject menu = Ui("DrinkMenu", ui.firstBar, 0, 200);
-            Add<UGUIDrag>(menu);
-            var tool = Add<CollisionTriggerTool>(menu);
-            tool.colliders = new[] { counter };
-            tool.onTrigger.AddListener(ui.OnDragMenuToCounter);
+            Tool(Ui("DrinkMenu", ui.firstBar, 0, 200), ui.OnDragMenuToCounter, counter);
         });
         Prefab("MakeUpDrinkPopup", () =>
         {

@@ -1,5 +1,3 @@
-using Spine.Unity;
-using UGUIDraging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,22 +13,8 @@ public static partial class Builders
         SceneManager.Register("Level5", BuildLevel5);
     }
 
-    static RectTransform Rt(GameObject go)
-    {
-        return (RectTransform)go.transform;
-    }
-
-    // A bar slot with its drag and tool.
-    static T SpaTool<T>(Transform bar, int i, float y) where T : BaseTool
-    {
-        GameObject go = Ui("Tool" + i, bar, 0, y);
-        go.AddComponent<UGUIDrag>();
-        return go.AddComponent<T>();
-    }
-
     static void BuildLevel5()
     {
-        MainCamera();
         var page = Obj("SpaPage").AddComponent<SpaPageManager>();
         Particles(page);
         page.bgMusic = Resources.Load<AudioClip>("Level5/bgm");
@@ -94,46 +78,39 @@ public static partial class Builders
 
         RectTransform bar = ui.firstBar = Rt(Ui("FirstBar", left, -90, 0, 150, 700));
         Ui("Bg", bar, 0, 0, 150, 700);
-        var tool1 = SpaTool<CollisionTriggerTool>(bar, 1, 250);
+        var tool1 = Tool(Ui("Tool1", bar, 0, 250), view.OnHoverTear, blushes);
         Ui("Image", Panel("Paper", tool1.transform, 0, 17.4f));
         Image tissue = Ui("Tissue", tool1.transform).GetComponent<Image>();
         tissue.color = new Color(1, 1, 1, 0);
-        var drag1 = tool1.GetComponent<UGUIDrag>();
-        drag1.dragTarget = tissue.transform;
-        drag1.onDragBegin.AddListener(ui.Tool1ShowAnim);
+        tool1.drager.dragTarget = tissue.transform;
+        tool1.drager.onDragBegin.AddListener(ui.Tool1ShowAnim);
         tool1.sendEveryFrame = true;
-        tool1.colliders = blushes;
-        tool1.onTrigger.AddListener(view.OnHoverTear);
 
-        var tool2 = SpaTool<CollisionTriggerTool>(bar, 2, 150);
+        var tool2 = Tool(Ui("Tool2", bar, 0, 150), view.OnHoverEye, eyes);
         Ui("Gai", tool2.transform, 0, 17);
-        tool2.GetComponent<UGUIDrag>().onDragBegin.AddListener(ui.Tool2ShowAnim);
+        tool2.drager.onDragBegin.AddListener(ui.Tool2ShowAnim);
         tool2.sendEveryFrame = true;
-        tool2.colliders = eyes;
-        tool2.onTrigger.AddListener(view.OnHoverEye);
 
-        var tool3 = SpaTool<CollisionTriggerTool>(bar, 3, 50);
-        tool3.colliders = new[] { face };
-        tool3.onTrigger.AddListener(ui.OnTool3InBox);
+        Tool(Ui("Tool3", bar, 0, 50), ui.OnTool3InBox, face);
 
-        var tool4 = SpaTool<ScribbleCleanTool>(bar, 4, -50);
+        var tool4 = Tool<ScribbleCleanTool>(Ui("Tool4", bar, 0, -50));
         tool4.painterCanvas = new[] { painter };
         tool4.onComplete.AddListener(view.OnTool4Complete);
         tool4.onComplete.AddListener(t => ui.OnTool4Complete(t.drager));
 
-        var tool5 = view.foamTool = SpaTool<FoamTool>(bar, 5, -150);
+        var tool5 = Tool<FoamTool>(Ui("Tool5", bar, 0, -150));
         tool5.colliders = new[] { face };
         tool5.foamAddContainer = foams;
         tool5.foamPrefab = Resources.Load<GameObject>("Level5/Foam");
         tool5.onComplete.AddListener(view.OnTool5Complete);
 
         // Tool6 takes Tool4's slot once the make-up is off.
-        var tool6 = SpaTool<FoamCleanTool>(bar, 6, -50);
+        var tool6 = Tool<FoamCleanTool>(Ui("Tool6", bar, 0, -50));
         Ui("Image", tool6.transform).SetActive(false);
         ui.tool4Notice = Ui("Notice", tool6.transform, 40, 40);
         tool6.foamTools = new[] { tool5 };
         tool6.onComplete.AddListener(view.OnTool6Complete);
-        var drag6 = tool6.GetComponent<UGUIDrag>();
+        var drag6 = tool6.drager;
         drag6.onDragBegin.AddListener(ui.Tool6ShowAnim);
         drag6.onDragBegin.AddListener(d => ui.OnTool6Start());
         drag6.onDragBegin.AddListener(d => ui.HideHandTip());
@@ -141,18 +118,16 @@ public static partial class Builders
 
         // The second bar and the masks bar it shows.
         RectTransform second = ui.secondBar = Panel("SecondBar", left, -120);
-        Panel("Content", Panel("Viewport", Panel("ScrollBar", second)));
+        SecondBarContent(second);
         second.gameObject.SetActive(false);
-        RectTransform masks = ui.maskContent = Panel("Masks", ui.transform, 2000, 2000);
-        masks.sizeDelta = new Vector2(150, 600);
+        RectTransform masks = ui.maskContent = IconBar("Masks", ui.transform, "Mask", 0, 4, go => ui.ChangeMask(int.Parse(go.name.Substring(4))), 2000);
         ui.masks = new Sprite[4];
         ui.masksUse = new Sprite[4];
         for (int i = 0; i < 4; i++)
         {
             ui.masks[i] = Art("Level5/mask" + i + ".png");
             ui.masksUse[i] = Art("Level5/mask_use" + i + ".png");
-            var icon = Ui("Mask" + i, masks, 0, 200 - i * 110).AddComponent<ToolIconButton>();
-            icon.onClick.AddListener(go => ui.ChangeMask(int.Parse(go.name.Substring(4))));
+            var icon = masks.GetChild(i).GetComponent<ToolIconButton>();
             if (i >= 2)
             {
                 icon.lockType = ToolIconButton.LockType.IAP;
@@ -163,7 +138,7 @@ public static partial class Builders
         Btn("MaskDone", masks, ui.OnCompleteChoseMask, 0, -250);
         masks.gameObject.SetActive(false);
         RectTransform plate = ui.maskPlate = Rt(Ui("MaskPlate", ui.transform, 531, -220, 220, 160));
-        plate.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(220, 160);
+        Box(plate.gameObject, 220, 160);
         Ui("Tip", plate).SetActive(false);
         Ui("UsedMask", plate).SetActive(false);
         maskTool.colliders = new[] { plate.GetComponent<Collider2D>() };
@@ -179,18 +154,8 @@ public static partial class Builders
         story.preloadTexturePaths = new[] { "Level_Spa/LV6.png", "Level_Spa/sleep.png" };
         story.storyMat = new Material((Shader)null);
         story.SleepMat1 = new Material((Shader)null);
-        GameObject anim = Obj("Anim", story.transform);
-        anim.transform.localScale = Vector3.zero;
-        story.anim = anim.AddComponent<SkeletonAnimation>();
-        var talk = story.talkUIController = Obj("TalkUI", story.transform).AddComponent<TalkUIController>();
-        talk.left = Rt(Ui("Left", talk.transform, -300, 200));
-        talk.right = Rt(Ui("Right", talk.transform, 300, 200));
-        talk.nextBtn = Rt(Btn("Next", talk.transform, talk.OnClickNext, 0, -250).gameObject);
-        foreach (RectTransform item in new[] { talk.left, talk.right, talk.nextBtn })
-        {
-            item.gameObject.SetActive(false);
-        }
-        talk.gameObject.SetActive(false);
+        story.anim = Skeleton("Anim", story.transform, true);
+        story.talkUIController = Talk(story.transform);
         story.btnSkip = Btn("Skip", story.transform, story.OnClickSkip, 500, 300).transform;
         story.btnSkip.localScale = Vector3.zero;
 

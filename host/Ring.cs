@@ -1,5 +1,3 @@
-using Spine.Unity;
-using UGUIDraging;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,15 +44,10 @@ public static partial class Builders
             for (int i = 0; i < 5; i++)
             {
                 string name = "r-" + (i + 1);
-                var slot = Panel(name, slots, RingSlots[i].x, RingSlots[i].y).gameObject.AddComponent<BoxCollider2D>();
-                slot.size = new Vector2(80, 80);
+                var slot = Box(Panel(name, slots, RingSlots[i].x, RingSlots[i].y).gameObject, 80, 80);
                 GameObject part = Ui(name, popup.topParts, RingSlots[i].x, RingSlots[i].y, 80, 80);
                 parts[i] = part.GetComponent<Image>();
-                var drag = part.AddComponent<UGUIDrag>();
-                var tool = part.AddComponent<CollisionTriggerTool>();
-                tool.drager = drag;
-                tool.colliders = new Collider2D[] { slot };
-                tool.onTrigger.AddListener(popup.OnPartHover);
+                var tool = Tool(part, popup.OnPartHover, slot);
                 tool.onDragBegin.AddListener(t => RingPopupController.Instance.ShowLight());
                 tool.onDragEnd.AddListener(t => RingPopupController.Instance.HideLight());
                 Transform point = Panel(name, popup.bottomPartsPoints, i * 150 - 300, i % 2 == 0 ? -200 : -230);
@@ -69,7 +62,7 @@ public static partial class Builders
             popup.proBar = Ui("ProgressBar", box, 0, -320, 400, 30).AddComponent<ProgressBar>();
             popup.proBar.fillImage = Ui("Fill", popup.proBar.transform, 0, 0, 400, 30).GetComponent<Image>();
             popup.proBar.progress = 0;
-            popup.handTip = Ui("HandTip", box, -84, -233, 60, 60).GetComponent<RectTransform>();
+            popup.handTip = Rt(Ui("HandTip", box, -84, -233, 60, 60));
             popup.handTip.gameObject.SetActive(false);
             return popup.gameObject;
         });
@@ -88,18 +81,8 @@ public static partial class Builders
         Transform stage = Obj("Stage", view.transform).transform;
         stage.localScale = Vector3.one * 100;
         view.container = Obj("Container", stage).transform;
-        view.Bella = Obj("Bella", view.container, -7.8f).AddComponent<SkeletonAnimation>();
-        var talk = Obj("TalkUI", view.transform).AddComponent<TalkUIController>();
-        talk.left = Ui("Left", talk.transform, -300, 200, 400, 150).GetComponent<RectTransform>();
-        talk.right = Ui("Right", talk.transform, 300, 200, 400, 150).GetComponent<RectTransform>();
-        talk.nextBtn = Btn("Next", talk.transform, talk.OnClickNext, 500, -280).GetComponent<RectTransform>();
-        foreach (RectTransform item in new[] { talk.left, talk.right, talk.nextBtn })
-        {
-            item.localScale = Vector3.zero;
-            item.gameObject.SetActive(false);
-        }
-        talk.gameObject.SetActive(false);
-        view.talkUIController = talk;
+        view.Bella = Skeleton("Bella", view.container, false, -7.8f);
+        view.talkUIController = Talk(view.transform);
         view.btnSkip = Btn("Skip", view.transform, view.OnClickSkip, 560, 300).transform;
         view.btnSkip.localScale = Vector3.zero;
         view.btnSkip.gameObject.SetActive(false);
