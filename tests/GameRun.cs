@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,6 +23,20 @@ public class GameRun : IDisposable
         PluginManager.Instance.purchaseAnswer = false;
         Builders.RegisterAll();
         Engine.output = line => lines.Add(line);
+    }
+
+    // A run on the saved flag that buying all levels writes.
+    public static GameRun AllLevels()
+    {
+        var run = new GameRun();
+        PlayerPrefs.SetInt("all_level", 1);
+        return run;
+    }
+
+    // The open checklist's marks, shown or not.
+    public static bool[] Marks()
+    {
+        return UnityEngine.Object.FindObjectOfType<CheckListPopup>().stepMarks.Select(m => m.activeSelf).ToArray();
     }
 
     public GameRun Load(string scene)

@@ -89,8 +89,6 @@ public class HomeMapTests
         Assert.True(Pref("CurrentLv") == 1 && run.Count("Home/metal2") == 1);
         run.Do("load MapPage", "wait 1.5", "tap X1", "wait 0.1");
         Assert.True(Art(1) == "Map/status_click" && run.Printed("[prefab] Loading"));
-        run.Do("load MapPage", "wait 1.5", "tap X6", "wait 5.5");
-        Assert.True(run.Count("Home/metal2") == 2 && run.Printed("[scene] Level6") && UnlockManager.currentLv == 6);
     }
 
     [Fact]

@@ -26,8 +26,7 @@ public class Level1Tests
     {
         using var run = Level();
         run.Do(Hair).Do(Eyes).Do("drag Sponge to Dirt_1", "drag Sponge to Dirt_2").Do(Blush).Do("tap Progress", "wait 1");
-        var marks = Object.FindObjectOfType<CheckListPopup>().stepMarks;
-        Assert.Equal(new[] { true, true, true, true, false }, marks.Select(m => m.activeSelf));
+        Assert.Equal(new[] { true, true, true, true, false }, GameRun.Marks());
         run.Do("tap Close", "wait 1.5", "tap SchoolBag", "wait 1.5");
         for (int i = 0; i < 6; i++)
         {

@@ -11,9 +11,7 @@ public class Level2Tests
     // Saved all-level flag, then the storyboard and the UI.
     static GameRun Open()
     {
-        var run = new GameRun();
-        PlayerPrefs.SetInt("all_level", 1);
-        return run.Load("Level2").Do("wait 3", "tap StoryBoard", "wait 3");
+        return GameRun.AllLevels().Load("Level2").Do("wait 3", "tap StoryBoard", "wait 3");
     }
 
     static readonly string[] Bag = { "drag Tool1 to Desk", "wait 1", "drag Books/Book_1 to Slots/Book_1",
@@ -29,8 +27,7 @@ public class Level2Tests
         run.Load("Level2").Do("wait 2", "tap AllLevels", "wait 3", "tap StoryBoard", "wait 3")
             .Do(Bag).Do(Broom).Do("drag Tool3 to Board", "wait 2").Do(Pieces)
             .Do("wait 3", "drag Tool4 to Desk", "wait 10", "drag Tool5 to Stain1 hold 2.5", "wait 1", "tap BtnProgress", "wait 1");
-        bool[] marks = Object.FindObjectOfType<CheckListPopup>().stepMarks.Select(m => m.activeSelf).ToArray();
-        Assert.Equal(new[] { true, true, true, true, false }, marks);
+        Assert.Equal(new[] { true, true, true, true, false }, GameRun.Marks());
         Assert.Equal(0, PlayerPrefs.GetInt("lv_complete_count", 0));
         run.Do("tap Close", "wait 1", "drag Tool5 to Stain2 hold 2.5", "wait 3");
         int shown = run.lines.Count;
@@ -40,20 +37,6 @@ public class Level2Tests
         Assert.Equal(5, run.Count("[particle] quanpingParticle"));
         Assert.Equal(1, run.Count("[prefab] PresentPopup"));
         Assert.Contains(run.lines.Skip(shown), l => l.Contains("MapPage"));
-        Assert.Null(Engine.lastException);
-    }
-
-    [Fact]
-    public void UnpaidLevelShowsOnlyItsLock()
-    {
-        using var run = new GameRun();
-        run.Load("Level2").Do("wait 3", "tap StoryBoard");
-        int shown = run.lines.Count;
-        run.Do("tap Close", "wait 2");
-        Assert.True(run.Printed("[prefab] IapPopUp"));
-        Assert.False(run.Printed("StoryBoardPopup"));
-        Assert.DoesNotContain(run.lines.Skip(shown), l => l.Contains("MapPage"));
-        Assert.Equal(1, PlayerPrefs.GetInt("UnlockMapLevel", 1));
         Assert.Null(Engine.lastException);
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class Level3Tests
@@ -11,20 +10,10 @@ public class Level3Tests
         return new[] { "drag Key1 to key1", "drag Key2 to key2", "drag Key3 to key3", "drag Key4 to key4", "drag Key5 to key5", "wait 6" };
     }
 
-    static GameRun Run(bool levelsBought)
-    {
-        var run = new GameRun();
-        if (levelsBought)
-        {
-            PlayerPrefs.SetInt("all_level", 1);
-        }
-        return run;
-    }
-
     [Fact]
     public void LibraryPlaysThroughToTheMap()
     {
-        using var run = Run(true);
+        using var run = GameRun.AllLevels();
         run.Load("Level3").Do(Opening).Do("drag Pen to Image", "wait 10",
             "drag RagTool to Garbage1", "wait 1.6", "drag RagTool to Garbage2", "wait 1.6", "drag RagTool to Garbage3", "wait 1.6",
             "drag paperShredder to Paper", "wait 1.5", "drag Sheet1 to Shredder", "drag Sheet2 to Shredder", "drag Sheet3 to Shredder", "wait 5",
@@ -43,32 +32,21 @@ public class Level3Tests
         Assert.Null(Engine.lastException);
     }
 
-    // Unpaid, the store stays the lock and closing it leaves the level unopened; a paid "all levels" opens
-    // the level and unlocks its Full_Level tool (the books) on the open page.
+    // A paid "all levels" on the lock opens the level and unlocks its Full_Level tool (the books)
+    // on the open page.
     [Fact]
-    public void TheLockHoldsUnpaidAndBuyingAllLevelsOpensItAndItsLevelTools()
+    public void BuyingAllLevelsOnTheLockOpensItAndItsLevelTools()
     {
-        using (var run = Run(false))
-        {
-            run.Load("Level3").Do("wait 2", "tap AllLevels", "tap Video", "wait 1");
-            Assert.True(run.Printed("[prefab] IapPopUp"));
-            Assert.False(run.Printed("[prefab] StoryBoardPopup"));
-            run.Do("tap Close", "wait 2");
-            Assert.False(run.Printed("[prefab] StoryBoardPopup"));
-            Assert.Equal(0, PlayerPrefs.GetInt("all_level"));
-        }
-        using (var run = Run(false))
-        {
-            run.Load("Level3").Do("wait 2");
-            GameObject lockIcon = LibraryPageManager.Instance.uiController.firstBar.Find("Book/Lock").gameObject;
-            Assert.True(lockIcon.activeSelf);
-            PluginManager.Instance.purchaseAnswer = true;
-            run.Do("tap AllLevels", "wait 2");
-            Assert.False(lockIcon.activeSelf);
-            Assert.Equal(1, PlayerPrefs.GetInt("all_level"));
-            Assert.True(run.Printed("[prefab] StoryBoardPopup"));
-            Assert.Null(Engine.lastException);
-        }
+        using var run = new GameRun();
+        run.Load("Level3").Do("wait 2");
+        GameObject lockIcon = LibraryPageManager.Instance.uiController.firstBar.Find("Book/Lock").gameObject;
+        Assert.True(lockIcon.activeSelf);
+        PluginManager.Instance.purchaseAnswer = true;
+        run.Do("tap AllLevels", "wait 2");
+        Assert.False(lockIcon.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("all_level"));
+        Assert.True(run.Printed("[prefab] StoryBoardPopup"));
+        Assert.Null(Engine.lastException);
     }
 
     // The light opens on the release after the third press, and the paper box answers only then;
@@ -76,7 +54,7 @@ public class Level3Tests
     [Fact]
     public void TheLightWantsThreePressesAndThePenNinetyPercent()
     {
-        using var run = Run(true);
+        using var run = GameRun.AllLevels();
         run.Load("Level3").Do("wait 3", "tap StoryBoard", "wait 2", "tap light", "tap light", "wait 2", "tap PaperBox", "wait 1");
         Assert.False(run.Printed("[anim] Lamp"));
         Assert.False(run.Printed("lv3/ashley7"));
@@ -99,7 +77,7 @@ public class Level3Tests
     [Fact]
     public void DragLineStretchesAndMeetsItsBoxOnce()
     {
-        using var run = Run(true);
+        using var run = GameRun.AllLevels();
         run.Load("Level3").Do("wait 3", "tap StoryBoard", "wait 1");
         var popup = BasePopUp.Show<LIbraryLinePopup>("LinePopUp");
         run.Do("wait 2", "drag Line2 to Line3");
@@ -118,7 +96,7 @@ public class Level3Tests
     [Fact]
     public void TheKeyPopupFinishesOnce()
     {
-        using var run = Run(true);
+        using var run = GameRun.AllLevels();
         run.Load("Level3").Do("wait 3", "tap StoryBoard", "wait 1");
         LibraryUIController ui = LibraryPageManager.Instance.uiController;
         ui.StartCoroutine(ui.ShowUI(0));

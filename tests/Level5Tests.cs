@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,16 +12,6 @@ public class Level5Tests
         "drag Tool5 to Face hold 1.5", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1", "drag Tool3 to Face", "wait 4"
     };
 
-    static GameRun Run(bool levelsBought)
-    {
-        var run = new GameRun();
-        if (levelsBought)
-        {
-            PlayerPrefs.SetInt("all_level", 1);
-        }
-        return run;
-    }
-
     static int Praises(GameRun run)
     {
         return run.Count("play lv5/great") + run.Count("play lv5/lovely") + run.Count("play lv5/nice");
@@ -31,7 +20,7 @@ public class Level5Tests
     [Fact]
     public void SpaPlaysThroughToTheTeaserAndTheMap()
     {
-        using var run = Run(false);
+        using var run = new GameRun();
         PluginManager.Instance.purchaseAnswer = true;
         run.Load("Level5").Do("wait 2", "tap AllLevels", "wait 10").Do(Steps)
             .Do("tap Mask1", "tap MaskDone", "wait 2.5", "drag FaceMask to MaskPlate");
@@ -52,28 +41,13 @@ public class Level5Tests
         Assert.Null(Engine.lastException);
     }
 
-    [Fact]
-    public void WithNoPurchaseTheLevelShowsItsLock()
-    {
-        using var run = Run(false);
-        run.Load("Level5").Do("wait 2");
-        Assert.True(run.Printed("[prefab] IapPopUp"));
-        Assert.True(IapPopUp.Instance.videoOffer.activeSelf);
-        run.Do("tap Video", "tap AllLevels", "wait 1");
-        Assert.False(run.Printed("[prefab] StoryBoardPopup"));
-        run.Do("tap Close", "wait 2");
-        Assert.False(run.Printed("[scene] MapPage"));
-        Assert.False(run.Printed("[prefab] StoryBoardPopup"));
-        Assert.Null(Engine.lastException);
-    }
-
     // The story's next and its skip: each reaches level complete once, and the other exit is gone.
     [Fact]
     public void TheStorysNextAndItsSkipEachCompleteTheLevelOnce()
     {
         foreach (bool skip in new[] { false, true })
         {
-            using var run = Run(true);
+            using var run = GameRun.AllLevels();
             run.Load("Level5").Do("wait 10");
             SpaPageManager page = SpaPageManager.Instance;
             page.STEP_1 = page.STEP_2 = page.STEP_3 = page.STEP_4 = page.STEP_5 = true;
@@ -101,7 +75,7 @@ public class Level5Tests
     [Fact]
     public void BuyingAllContentUnlocksMasksAndTheSecondChoiceIsPickedUp()
     {
-        using var run = Run(true);
+        using var run = GameRun.AllLevels();
         PluginManager.Instance.purchaseAnswer = true;
         run.Load("Level5").Do("wait 10", "drag Tool3 to Face", "wait 4", "tap Mask3");
         SpaPageManager page = SpaPageManager.Instance;

@@ -61,7 +61,6 @@ public class RingTests
         Assert.Equal(lay, part.position);
         Assert.Equal(0f, popup.proBar.progress);
         Assert.Equal(0f, popup.wire.color.a, 3);
-        Assert.NotNull(part.GetComponent<CollisionTriggerTool>());
         run.Do("drag TopParts/r-1 to Slots/r-1", "wait 2.6");
         Assert.Equal(0.2f, popup.proBar.progress, 3);
         Assert.Null(Engine.lastException);

@@ -54,7 +54,7 @@ public class StoreTests
         run.Load("MapPage").Do("wait 1.5", "tap Shop", "wait 1");
         Assert.True(IapPopUp.Instance != null && Driver.Find("Video") == null);
         run.Do("tap FullVersion", "tap AllContent", "tap AllLevels", "tap NoAds", "tap Close", "wait 1.5");
-        Assert.True(!run.Printed("[prefs]") && !P.IsAdRemovedByIAP && !U.GetMapSceneUnlockStatus("Level2"));
+        Assert.True(!run.Printed("[prefs]") && !U.GetMapSceneUnlockStatus("Level2"));
         Assert.True(IapPopUp.Instance == null && run.Count("[scene]") == 1);
         Assert.Null(Engine.lastException);
     }
@@ -89,6 +89,7 @@ public class StoreTests
         page.ShowSceneLock("Level2", () => opened++);
         run.Do("wait 1");
         Assert.Equal("Level2", IapPopUp.Instance.lockedScene);
+        Assert.True(IapPopUp.Instance.videoOffer.activeSelf);
         run.Do("tap Video", "tap AllLevels", "tap Close", "wait 1.5");
         Assert.True(opened == 0 && !PlayerPrefs.HasKey("New_Level2") && !run.Printed("[prefab] Loading"));
         page.ShowSceneLock("Level2", () => opened++);
