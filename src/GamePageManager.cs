@@ -26,15 +26,6 @@ public class GamePageManager : BasePageManager
     string[] m_Sounds = new string[0];
     List<string> m_SoundsLeft = new List<string>();
 
-    static GamePageManager()
-    {
-        // A reset engine is a new run of the game.
-        Engine.onReset += () =>
-        {
-            sharedData.Clear();
-        };
-    }
-
     // The game starts: saved progress and the sound setting, before the first scene wakes.
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void StartGame()

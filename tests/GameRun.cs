@@ -17,6 +17,7 @@ public class GameRun : IDisposable
     public GameRun()
     {
         Engine.Reset();
+        BasePageManager.sharedData.Clear();
         Directory.CreateDirectory(prefs);
         PlayerPrefs.folder = prefs;
         PlayerPrefs.DeleteAll();

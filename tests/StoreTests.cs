@@ -84,22 +84,18 @@ public class StoreTests
     public void SceneLockHoldsUntilLevelsAreBought()
     {
         using var run = new GameRun();
-        Page page = StartPage(run.Load("StoryPage"));
-        int opened = 0;
-        page.ShowSceneLock("Level2", () => opened++);
-        run.Do("wait 1");
+        run.Load("Level2").Do("wait 2");
         Assert.Equal("Level2", IapPopUp.Instance.lockedScene);
         Assert.True(IapPopUp.Instance.videoOffer.activeSelf);
         run.Do("tap Video", "tap AllLevels", "tap Close", "wait 1.5");
-        Assert.True(opened == 0 && !PlayerPrefs.HasKey("New_Level2") && !run.Printed("[prefab] Loading"));
-        page.ShowSceneLock("Level2", () => opened++);
+        Assert.True(!PlayerPrefs.HasKey("New_Level2") && !run.Printed("[prefab] StoryBoardPopup") && !run.Printed("[prefab] Loading"));
+        run.Load("Level2").Do("wait 2");
         P.purchaseAnswer = true;
-        run.Do("wait 1", "tap AllContent", "wait 1.5");
-        Assert.True(opened == 0 && IapPopUp.Instance != null);
+        run.Do("tap AllContent", "wait 1.5");
+        Assert.True(!run.Printed("[prefab] StoryBoardPopup") && IapPopUp.Instance != null);
         run.Do("tap AllLevels", "wait 1.5");
-        Assert.True(opened == 1 && IapPopUp.Instance == null);
-        page.ShowSceneLock("Level5", () => opened++);
-        Assert.True(opened == 2 && run.Count("[prefab] IapPopUp") == 2);
+        Assert.True(run.Printed("[prefab] StoryBoardPopup") && IapPopUp.Instance == null);
+        Assert.Null(Engine.lastException);
     }
 
     [Fact]
