@@ -47,7 +47,7 @@ namespace UnityEngine
             {
                 mb.Call(Messages.Update);
             }
-            ResumeCoroutines(false);
+            ResumeCoroutines();
             try
             {
                 onFrame?.Invoke(Time.deltaTime);
@@ -61,7 +61,6 @@ namespace UnityEngine
             {
                 mb.Call(Messages.LateUpdate);
             }
-            ResumeCoroutines(true);
             var due = destroyQueue.Where(e => e.Value <= now + 1e-6).ToList();
             destroyQueue.RemoveAll(due.Contains);
             due.ForEach(e => DestroyNow(e.Key));
@@ -228,7 +227,7 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        internal static void ResumeCoroutines(bool endOfFrame)
+        internal static void ResumeCoroutines()
         {
             foreach (var c in coroutines.ToArray().Where(c => !c.done))
             {
@@ -238,7 +237,7 @@ namespace UnityEngine
                     {
                         c.done = true;
                     }
-                    else if (Ready(c, endOfFrame))
+                    else if (Ready(c))
                     {
                         Advance(c);
                     }
@@ -251,20 +250,7 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine c, bool endOfFrame)
-        {
-            switch (c.wait)
-            {
-                case WaitForEndOfFrame _:
-                    return endOfFrame;
-                case Coroutine other:
-                    return !endOfFrame && other.done;
-                case CustomYieldInstruction y:
-                    return !endOfFrame && !y.keepWaiting;
-                default:
-                    return !endOfFrame && c.frame < frame && (!(c.wait is WaitForSeconds) || now >= c.until - 1e-5);
-            }
-        }
+        static bool Ready(Coroutine c) => c.wait is CustomYieldInstruction y ? !y.keepWaiting : c.frame < frame && (!(c.wait is WaitForSeconds) || now >= c.until - 1e-5);
 
         // Runs the coroutine to its next yield; nested enumerators run on its own stack.
         internal static void Advance(Coroutine c)
@@ -344,13 +330,6 @@ namespace UnityEngine
         }
     }
 
-    public class UnityException : Exception
-    {
-        public UnityException(string message) : base(message)
-        {
-        }
-    }
-
     public enum SendMessageOptions
     {
         RequireReceiver,
@@ -359,9 +338,7 @@ namespace UnityEngine
 
     public class Object
     {
-        static int nextId;
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] int id = ++nextId;
         [NonSerialized] string m_name = "";
 
         public virtual string name
@@ -370,10 +347,8 @@ namespace UnityEngine
             set => m_name = value;
         }
 
-        public int GetInstanceID() => id;
-        public override int GetHashCode() => id;
+        public override int GetHashCode() => base.GetHashCode();
         public override bool Equals(object other) => (other == null || other is Object) && Compare(this, other as Object);
-        public override string ToString() => $"{name} ({GetType().FullName})";
 
         internal static bool IsAlive(Object o) => o is not null && !o.destroyed;
 
@@ -389,31 +364,13 @@ namespace UnityEngine
         [Obsolete("use Object.Destroy instead.")]
         public static void DestroyObject(Object obj, float t = 0f) => Engine.QueueDestroy(obj, t);
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go is not null)
-            {
-                go.transform.root.gameObject.dontDestroy = true;
-            }
-        }
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).dontDestroy = true;
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object
             => Engine.objects.Where(go => !go.isAsset && go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
-
-        internal virtual Object CloneAsset()
-        {
-            var c = (Object)MemberwiseClone();
-            c.id = ++nextId;
-            c.name = name + "(Clone)";
-            return c;
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
     }
 
     // Instantiate: a deep copy of a hierarchy; serialized fields copied, references inside the copy remapped.
@@ -422,13 +379,9 @@ namespace UnityEngine
         static readonly object Skip = new object();
         internal const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        public static Object Clone(Object original, Transform parent, bool worldStays)
+        public static Object Clone(Object original)
         {
-            var srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo is null)
-            {
-                return original?.CloneAsset();
-            }
+            var srcGo = original as GameObject ?? ((Component)original).gameObject;
             Engine.hold++;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var copy = CloneTree(srcGo, map);
@@ -436,10 +389,6 @@ namespace UnityEngine
             foreach (var pair in map.Where(p => p.Key is Component).ToList())
             {
                 CopyFields(pair.Key, pair.Value, map);
-            }
-            if (parent is not null)
-            {
-                copy.transform.SetParent(parent, worldStays);
             }
             if (srcGo.isAsset && Engine.assetDepth == 0)
             {
@@ -452,7 +401,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, src.transform is RectTransform) { m_active = src.m_active, layer = src.layer, tag = src.tag };
+            var go = new GameObject(src.name, src.transform is RectTransform) { m_active = src.m_active, layer = src.layer };
             map[src] = go;
             map[src.transform] = go.transform;
             foreach (var c in src.components.Skip(1))
@@ -539,19 +488,9 @@ namespace UnityEngine
         internal Transform m_transform;
         internal bool m_active = true, isAsset, dontDestroy;
         public int layer;
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            Array.ForEach(components, t => AddComponent(t));
         }
 
         internal GameObject(string name, bool rect)
@@ -566,7 +505,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_active;
         public bool activeInHierarchy => m_active && (m_transform.m_parent is null || m_transform.m_parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -663,8 +601,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         // Calls the method of that name (public or not) on each of the object's scripts, with or without the argument.
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -676,13 +612,11 @@ namespace UnityEngine
             foreach (var mb in components.OfType<MonoBehaviour>().ToList())
             {
                 var m = (value == null ? null : Messages.Find(mb.GetType(), methodName, new[] { value.GetType() }))
-                    ?? Messages.Find(mb.GetType(), methodName, Type.EmptyTypes)
-                    ?? (value == null ? mb.GetType().GetMethods(Cloner.All).FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == 1) : null);
+                    ?? Messages.Find(mb.GetType(), methodName, Type.EmptyTypes);
                 if (m != null)
                 {
                     received++;
-                    var ps = m.GetParameters();
-                    mb.CallMethod(m, ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
+                    mb.CallMethod(m, m.GetParameters().Length == 0 ? null : new[] { value });
                 }
             }
             if (received == 0 && options == SendMessageOptions.RequireReceiver)
@@ -727,20 +661,11 @@ namespace UnityEngine
             get => m_go.name;
             set => m_go.name = value;
         }
-        public string tag
-        {
-            get => m_go.tag;
-            set => m_go.tag = value;
-        }
-
-        public bool CompareTag(string t) => m_go.CompareTag(t);
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public Component GetComponent(Type type) => m_go.GetComponent(type);
         public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => m_go.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_go.SendMessage(methodName, value, options);
 
         internal virtual bool ticks => false;
 
@@ -793,7 +718,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) => Engine.coroutines.Where(c => c.owner == this && c.root == routine).ToList().ForEach(c => c.done = true);
-        public void StopCoroutine(Coroutine routine) => Engine.coroutines.Where(c => c == routine && c.owner == this).ToList().ForEach(c => c.done = true);
         public void StopAllCoroutines() => Engine.coroutines.Where(c => ReferenceEquals(c.owner, this)).ToList().ForEach(c => c.done = true);
 
         internal void CallStart()
@@ -883,9 +807,6 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
         public Vector3 lossyScale => m_parent is null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -910,7 +831,7 @@ namespace UnityEngine
 
         public int childCount => m_children.Count;
         public Transform root => m_parent is null ? this : m_parent.root;
-        public Transform GetChild(int index) => index >= 0 && index < m_children.Count ? m_children[index] : throw new UnityException("Transform child out of bounds");
+        public Transform GetChild(int index) => m_children[index];
         public bool IsChildOf(Transform p) => ReferenceEquals(this, p) || (m_parent is not null && m_parent.IsChildOf(p));
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
@@ -924,8 +845,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => m_parent is null ? Engine.objects.Where(g => g.transform.m_parent is null).ToList().IndexOf(gameObject) : m_parent.m_children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (m_parent is not null)
@@ -935,7 +854,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
     }
 
@@ -943,8 +861,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         public Vector2 anchoredPosition
@@ -977,25 +893,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : YieldInstruction
     {
         public abstract bool keepWaiting { get; }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
     }
 
     public sealed class Coroutine : YieldInstruction
