@@ -58,7 +58,7 @@ namespace DG.Tweening
                 return p =>
                 {
                     Vector3 v = t.localPosition;
-                    v.x = snapping ? MathF.Round(L(s, end, p)) : L(s, end, p);
+                    v.x = L(s, end, p);
                     t.localPosition = v;
                 };
             });
@@ -174,7 +174,7 @@ namespace DG.Tweening
         }
 
         // A deterministic wobble of `vibrato` swings a second, back to the start value at the end.
-        static Tweener Shake(Transform t, bool scale, float duration, float strength, int vibrato, bool snapping, bool fadeOut)
+        static Tweener Shake(Transform t, bool scale, float duration, float strength, int vibrato, bool fadeOut)
         {
             return To(t, duration, () =>
             {
@@ -184,10 +184,6 @@ namespace DG.Tweening
                     float k = p >= 1 ? 0 : strength * (fadeOut ? 1 - p : 1);
                     float a = p * duration * vibrato * 2 * MathF.PI;
                     Vector3 v = new Vector3(s.x + k * MathF.Sin(a), s.y + k * MathF.Sin(a * 1.3f), s.z);
-                    if (snapping)
-                    {
-                        v = new Vector3(MathF.Round(v.x), MathF.Round(v.y), v.z);
-                    }
                     if (scale)
                     {
                         t.localScale = v;
@@ -202,19 +198,19 @@ namespace DG.Tweening
 
         public static Tweener DOShakeScale(this Transform t, float duration, float strength, int vibrato, float randomness, bool fadeOut)
         {
-            return Shake(t, true, duration, strength, vibrato, false, fadeOut);
+            return Shake(t, true, duration, strength, vibrato, fadeOut);
         }
 
         public static Tweener DOShakePosition(this Transform t, float duration, float strength, int vibrato, float randomness, bool snapping, bool fadeOut)
         {
-            return Shake(t, false, duration, strength, vibrato, snapping, fadeOut);
+            return Shake(t, false, duration, strength, vibrato, fadeOut);
         }
 
         // Kills the tweens aimed at this component or at its transform.
         public static int DOKill(this Component c, bool complete = false)
         {
             object tr = c.transform;
-            return DOTween.KillWhere(t => ReferenceEquals(t.target, c) || ReferenceEquals(t.target, tr), complete);
+            return DOTween.KillWhere(t => ReferenceEquals(t.target, c) || ReferenceEquals(t.target, tr));
         }
     }
 

@@ -9,13 +9,12 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad,
-        InQuart, OutQuart, InOutQuart, InBack, OutBack, InOutBack
+        Linear, OutSine, InOutSine, OutQuad, OutQuart, InOutQuart, InBack, OutBack, InOutBack
     }
 
     public enum LoopType
     {
-        Restart, Yoyo
+        Restart
     }
 
     public enum RotateMode
@@ -47,16 +46,6 @@ namespace DG.Tweening
             return new Sequence();
         }
 
-        public static int Kill(object target, bool complete = false)
-        {
-            return KillWhere(t => ReferenceEquals(t.target, target), complete);
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            return KillWhere(t => true, complete);
-        }
-
         internal static void Add(Tween t)
         {
             tweens.Add(t);
@@ -67,14 +56,14 @@ namespace DG.Tweening
             tweens.Remove(t);
         }
 
-        internal static int KillWhere(Func<Tween, bool> match, bool complete)
+        internal static int KillWhere(Func<Tween, bool> match)
         {
             int n = 0;
             foreach (Tween t in tweens.ToArray())
             {
                 if (t.active && match(t))
                 {
-                    t.Kill(complete);
+                    t.DoKill();
                     n++;
                 }
             }
@@ -86,7 +75,7 @@ namespace DG.Tweening
         {
             foreach (Tween t in tweens.ToArray())
             {
-                if (!t.active || !t.playing)
+                if (!t.active)
                 {
                     continue;
                 }
@@ -118,13 +107,9 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return x;
-                case Ease.InSine: return 1 - MathF.Cos(x * MathF.PI / 2);
                 case Ease.OutSine: return MathF.Sin(x * MathF.PI / 2);
                 case Ease.InOutSine: return -(MathF.Cos(MathF.PI * x) - 1) / 2;
-                case Ease.InQuad: return x * x;
                 case Ease.OutQuad: return 1 - (1 - x) * (1 - x);
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - MathF.Pow(2 - 2 * x, 2) / 2;
-                case Ease.InQuart: return x * x * x * x;
                 case Ease.OutQuart: return 1 - MathF.Pow(1 - x, 4);
                 case Ease.InOutQuart: return x < 0.5f ? 8 * x * x * x * x : 1 - MathF.Pow(2 - 2 * x, 4) / 2;
                 case Ease.InBack: return (s + 1) * x * x * x - s * x * x;
@@ -143,11 +128,10 @@ namespace DG.Tweening
         public object target;
         internal float delay, duration, elapsed;
         internal int loops = 1, completedLoops;
-        internal LoopType loopType;
         internal Ease ease;
-        internal bool active = true, playing = true, started, isComplete;
+        internal bool active = true, started, isComplete;
         internal Sequence parent;
-        internal TweenCallback onComplete, onStepComplete, onKill, onUpdate;
+        internal TweenCallback onComplete, onStepComplete;
 
         internal Tween()
         {
@@ -191,10 +175,6 @@ namespace DG.Tweening
                 if (t + DOTween.Eps < loopStart + duration)
                 {
                     Render(t - loopStart);
-                    if (active)
-                    {
-                        onUpdate?.Invoke();
-                    }
                     return;
                 }
                 Render(duration);
@@ -202,7 +182,6 @@ namespace DG.Tweening
                 {
                     return;
                 }
-                onUpdate?.Invoke();
                 completedLoops++;
                 onStepComplete?.Invoke();
                 if (!active)
@@ -234,10 +213,8 @@ namespace DG.Tweening
                 return;
             }
             active = false;
-            playing = false;
             DOTween.Remove(this);
             OnKilled();
-            onKill?.Invoke();
         }
 
         internal virtual void OnKilled()
@@ -266,12 +243,7 @@ namespace DG.Tweening
 
         internal override void Render(float local)
         {
-            float p = duration > 0 ? local / duration : 1f;
-            if (loopType == LoopType.Yoyo && completedLoops % 2 == 1)
-            {
-                p = 1 - p;
-            }
-            setter(DOTween.EaseValue(ease, p));
+            setter(DOTween.EaseValue(ease, duration > 0 ? local / duration : 1f));
         }
 
         internal override void Rewind()
@@ -327,7 +299,6 @@ namespace DG.Tweening
             return this;
         }
 
-        // A Yoyo sequence plays forward on every loop, like Restart.
         internal override void Render(float local)
         {
             float pos = duration > 0 ? duration * DOTween.EaseValue(ease, local / duration) : 0f;
@@ -401,53 +372,13 @@ namespace DG.Tweening
         // Safe on null: fields holding a sequence start out null.
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || !t.active)
-            {
-                return;
-            }
-            if (complete)
-            {
-                t.Complete();
-            }
-            t.DoKill();
+            t?.DoKill();
         }
 
-        public static void Complete(this Tween t)
-        {
-            if (t == null || !t.active || t.isComplete)
-            {
-                return;
-            }
-            int loops = t.loops < 0 ? t.completedLoops + 1 : t.loops;
-            t.Goto(loops * t.duration);
-        }
-
+        // Tweens play from the start, so Play has nothing to do.
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.playing = true;
-            }
             return t;
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t != null)
-            {
-                t.playing = false;
-            }
-            return t;
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
-        }
-
-        public static bool IsPlaying(this Tween t)
-        {
-            return t != null && t.active && t.playing;
         }
 
         public static YieldInstruction WaitForCompletion(this Tween t)
@@ -473,7 +404,6 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
             t.loops = loops;
-            t.loopType = loopType;
             return t;
         }
 
@@ -492,18 +422,6 @@ namespace DG.Tweening
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onStepComplete = action;
-            return t;
-        }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onKill = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onUpdate = action;
             return t;
         }
     }

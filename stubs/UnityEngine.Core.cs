@@ -24,7 +24,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly List<GameObject> held = new List<GameObject>();
         internal static int hold, assetDepth, frame;
-        internal static double now, unscaledNow;
+        internal static double now;
         internal static bool inFrame;
         internal static string pendingScene;
 
@@ -34,10 +34,8 @@ namespace UnityEngine
         {
             inFrame = true;
             frame++;
-            Time.unscaledDeltaTime = dt;
-            Time.deltaTime = dt * Time.timeScale;
-            now += Time.deltaTime;
-            unscaledNow += dt;
+            Time.deltaTime = dt;
+            now += dt;
             Input.BeginFrame();
             foreach (var mb in Live(false))
             {
@@ -98,11 +96,11 @@ namespace UnityEngine
             destroyQueue.Clear();
             held.Clear();
             hold = assetDepth = frame = 0;
-            now = unscaledNow = 0;
+            now = 0;
             pendingScene = null;
             quitRequested = false;
             lastException = null;
-            Time.Reset();
+            Time.deltaTime = 0f;
             Input.Clear();
             SceneManagement.SceneManager.Clear();
             Resources.Clear();
@@ -549,9 +547,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }.Where(x => x != null && GetComponent(x) is null))
+                if (GetComponent(r.m_Type0) is null)
                 {
-                    AddComponent(req);
+                    AddComponent(r.m_Type0);
                 }
             }
             var c = (Component)Activator.CreateInstance(type, true);

@@ -1,6 +1,5 @@
 // Stand-in for Unity's services and plain components: time, input, prefs, scenes, resources, camera, 2D physics, rendering, animation, particles, audio, attributes.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -10,34 +9,13 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time => (float)Engine.now;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime => (float)Engine.unscaledNow;
-        public static float realtimeSinceStartup => (float)Engine.unscaledNow;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount => Engine.frame;
-
-        internal static void Reset()
-        {
-            deltaTime = unscaledDeltaTime = 0f;
-            timeScale = 1f;
-        }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323
+        Escape = 27
     }
 
     public static class Input
@@ -47,12 +25,10 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => position;
-        public static int touchCount => 0;
         public static bool GetMouseButton(int button) => button == 0 && (held || down);
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
 
         public static void SetMouse(Vector3 position, bool pressed)
         {
@@ -109,8 +85,7 @@ namespace UnityEngine
                         foreach (var p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 3))
                         {
                             string v = Uri.UnescapeDataString(p[2]);
-                            data[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                                : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                            data[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                         }
                     }
                 }
@@ -123,7 +98,7 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllLines(FilePath, Data.Select(e => (e.Value is int ? "i" : e.Value is float ? "f" : "s") + "\t"
+            File.WriteAllLines(FilePath, Data.Select(e => (e.Value is int ? "i" : "s") + "\t"
                 + Uri.EscapeDataString(e.Key) + "\t" + Uri.EscapeDataString(Text(e.Value))));
         }
 
@@ -136,20 +111,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Data.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Data.Remove(key))
-            {
-                Save();
-            }
-        }
 
         public static void DeleteAll()
         {
@@ -160,25 +125,8 @@ namespace UnityEngine
         internal static void Unload() => data = null;
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
-
         public static void OpenURL(string url) => Engine.Print("[url] " + url);
 
         public static void Quit()
@@ -193,12 +141,8 @@ namespace UnityEngine
         static void Write(object message) => Engine.Print("[log] " + (message?.ToString() ?? "Null"));
 
         public static void Log(object message) => Write(message);
-        public static void Log(object message, Object context) => Write(message);
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
         public static void LogWarning(object message) => Write(message);
-        public static void LogWarning(object message, Object context) => Write(message);
         public static void LogError(object message) => Write(message);
-        public static void LogError(object message, Object context) => Write(message);
 
         public static void LogException(Exception exception)
         {
@@ -214,7 +158,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
         public static void Register(string path, Func<GameObject> build) => builders[path] = build;
-        public static Object Load(string path) => Load<Object>(path);
 
         public static T Load<T>(string path) where T : Object
         {
@@ -235,11 +178,11 @@ namespace UnityEngine
                 var go = (GameObject)a;
                 return go as T ?? (typeof(Component).IsAssignableFrom(typeof(T)) ? go.GetComponent<T>() : null);
             }
-            var type = typeof(T) == typeof(Texture) ? typeof(Texture2D) : typeof(T);
+            var type = typeof(T);
             string key = type.Name + ":" + path;
             if (!assets.TryGetValue(key, out var o) || !o)
             {
-                o = type == typeof(Sprite) ? Sprite.Create(Load<Texture2D>(path), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f))
+                o = type == typeof(Sprite) ? Sprite.Create(null, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f))
                     : type == typeof(Texture2D) ? new Texture2D(100, 100)
                     : type == typeof(AudioClip) ? new AudioClip()
                     : type == typeof(Material) ? new Material((Shader)null)
@@ -259,9 +202,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
-
         public static Camera main
         {
             get
@@ -280,7 +220,6 @@ namespace UnityEngine
 
         // Screen point == world point.
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     public static class RectTransformUtility
@@ -310,13 +249,7 @@ namespace UnityEngine
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 
     public static class Physics2D
@@ -370,19 +303,8 @@ namespace UnityEngine
         Material shared;
         [NonSerialized] bool instanced;
 
-        public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-
-        public Material sharedMaterial
-        {
-            get => shared;
-            set
-            {
-                shared = value;
-                instanced = false;
-            }
-        }
 
         // As in the engine: the first read makes this renderer's own copy of the shared material.
         public Material material
@@ -416,36 +338,21 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds((rect.size / 2f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
+        public float pixelsPerUnit => 100f;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+            => new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
     }
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        Color32[] pixels;
-
-        public void SetPixels32(Color32[] colors) => pixels = (Color32[])colors.Clone();
-        public Color32[] GetPixels32() => pixels ?? new Color32[width * height];
-
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
         {
         }
     }
@@ -461,56 +368,27 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             props = new Dictionary<string, object>(source.props);
             name = source.name;
         }
 
-        public Shader shader { get; set; }
         public Texture mainTexture
         {
-            get => GetTexture("_MainTex");
+            get => props.TryGetValue("_MainTex", out var v) ? (Texture)v : null;
             set => SetTexture("_MainTex", value);
         }
-        public Color color
-        {
-            get => GetColor("_Color");
-            set => SetColor("_Color", value);
-        }
 
-        T Get<T>(string name, T fallback) => props.TryGetValue(name, out var v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => props.ContainsKey(name);
         public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)Get(name, 0f);
         public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
-        public void SetColor(string name, Color value) => props[name] = value;
-        public Color GetColor(string name) => Get(name, Color.white);
-
-    }
-
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Clamp = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
     }
 
     public sealed class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public sealed class AnimationState
@@ -525,11 +403,6 @@ namespace UnityEngine
         [field: NonSerialized] public float time { get; set; }
         [field: NonSerialized] public bool enabled { get; set; }
         public float length => clip ? clip.length : 0f;
-        public float normalizedTime
-        {
-            get => length > 0 ? time / length : 0f;
-            set => time = value * length;
-        }
 
         internal void Stop()
         {
@@ -538,17 +411,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         List<AnimationState> states = new List<AnimationState>();
 
         public AnimationClip clip { get; set; }
         public AnimationState this[string name] => states.Find(s => s.name == name);
         public bool isPlaying => states.Exists(s => s.enabled);
-        public bool IsPlaying(string name) => this[name]?.enabled == true;
         public AnimationClip GetClip(string name) => this[name]?.clip;
-        public int GetClipCount() => states.Count;
-        public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -581,8 +451,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Stop() => states.ForEach(s => s.Stop());
-        public void Stop(string name) => states.Where(s => s.name == name).ToList().ForEach(s => s.Stop());
         public void Rewind() => states.ForEach(s => s.time = 0f);
         public void Rewind(string name) => states.Where(s => s.name == name).ToList().ForEach(s => s.time = 0f);
 
@@ -597,11 +465,7 @@ namespace UnityEngine
             foreach (var s in states.Where(s => s.enabled))
             {
                 s.time += dt * s.speed;
-                if (s.clip && s.clip.wrapMode == WrapMode.Loop && s.length > 0)
-                {
-                    s.time = Mathf.Repeat(s.time, s.length);
-                }
-                else if (s.speed >= 0 ? s.time >= s.length : s.time <= 0)
+                if (s.speed >= 0 ? s.time >= s.length : s.time <= 0)
                 {
                     s.Stop();
                 }
@@ -609,37 +473,14 @@ namespace UnityEngine
         }
     }
 
-    public struct AnimatorStateInfo
-    {
-        readonly string state;
-
-        internal AnimatorStateInfo(string state)
-        {
-            this.state = state;
-        }
-
-        public bool IsName(string name) => state == name;
-    }
-
     public class Animator : Behaviour
     {
-        [NonSerialized] string state;
-
-        public float speed { get; set; } = 1f;
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            state = stateName;
-            Engine.Print($"[anim] {name} {stateName}");
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
+        public void Play(string stateName) => Engine.Print($"[anim] {name} {stateName}");
     }
 
     public class ParticleSystem : Component
     {
         [field: NonSerialized] public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
 
         public void Play(bool withChildren = true)
         {
@@ -671,9 +512,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         [field: NonSerialized] public float time { get; set; }
         public bool isPlaying => playing;
 
@@ -689,14 +528,6 @@ namespace UnityEngine
             time = 0f;
             this.delay = delay;
             if (delay <= 0f)
-            {
-                Engine.Print("[audio] play " + clip.name);
-            }
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip)
             {
                 Engine.Print("[audio] play " + clip.name);
             }
@@ -729,7 +560,7 @@ namespace UnityEngine
                 }
                 return;
             }
-            time += dt * pitch;
+            time += dt;
             float length = clip ? clip.length : 1f;
             if (loop)
             {
@@ -765,32 +596,14 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
+    public enum RuntimeInitializeLoadType { BeforeSceneLoad }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
-
-    // Static methods the engine calls once when the game starts, around the first scene load.
+    // Static methods the engine calls once when the game starts, before the first scene load.
     [AttributeUsage(AttributeTargets.Method)]
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeLoadType loadType;
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType = RuntimeInitializeLoadType.AfterSceneLoad)
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
         {
-            this.loadType = loadType;
         }
     }
 
@@ -807,32 +620,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
-        {
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2)
-        {
-            m_Type2 = requiredComponent3;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ExecuteInEditMode : Attribute
-    {
     }
 }
 
@@ -870,7 +663,7 @@ namespace UnityEngine.SceneManagement
 
         static bool started;
 
-        static void RunInitializers(RuntimeInitializeLoadType type)
+        static void RunInitializers()
         {
             var assemblies = AppDomain.CurrentDomain.GetAssemblies().ToList();
             foreach (var name in assemblies.ToArray().SelectMany(a => a.GetReferencedAssemblies()))
@@ -880,7 +673,7 @@ namespace UnityEngine.SceneManagement
             string engine = typeof(SceneManager).Assembly.GetName().Name;
             var methods = assemblies.Distinct().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == engine)).SelectMany(a => a.GetTypes())
                 .SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-                .Where(m => m.GetCustomAttributes(typeof(RuntimeInitializeOnLoadMethodAttribute), false).Cast<RuntimeInitializeOnLoadMethodAttribute>().Any(a => a.loadType == type));
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false));
             foreach (var m in methods)
             {
                 m.Invoke(null, null);
@@ -889,11 +682,10 @@ namespace UnityEngine.SceneManagement
 
         internal static void Load(string name)
         {
-            bool first = !started;
-            started = true;
-            if (first)
+            if (!started)
             {
-                RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
+                started = true;
+                RunInitializers();
             }
             Engine.Print("[scene] " + name);
             foreach (var go in Engine.objects.ToArray())
@@ -912,10 +704,6 @@ namespace UnityEngine.SceneManagement
             finally
             {
                 Engine.Release();
-            }
-            if (first)
-            {
-                RunInitializers(RuntimeInitializeLoadType.AfterSceneLoad);
             }
         }
 
