@@ -5,11 +5,8 @@ public class ModuleManager
 {
     public static ModuleManager Instance { get; } = new ModuleManager();
 
-    public string currentModule;
-
     public void EnterModule(string module, bool showAd = false)
     {
-        currentModule = module;
         Engine.Print("[module] " + module);
     }
 }

@@ -358,9 +358,9 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => IsAlive(o);
 
         public static void Destroy(Object obj, float t = 0f) => Engine.QueueDestroy(obj, t);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Engine.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         [Obsolete("use Object.Destroy instead.")]
-        public static void DestroyObject(Object obj, float t = 0f) => Engine.QueueDestroy(obj, t);
+        public static void DestroyObject(Object obj) => Engine.QueueDestroy(obj, 0f);
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).dontDestroy = true;
 
@@ -578,7 +578,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
 
@@ -586,11 +585,11 @@ namespace UnityEngine
             ? new[] { this }.Concat(m_transform.m_children.SelectMany(t => t.gameObject.Tree(includeInactive)))
             : Enumerable.Empty<GameObject>();
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        public T GetComponentInParent<T>()
         {
             for (var t = m_transform; t is not null; t = t.m_parent)
             {
-                var c = includeInactive || t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default;
+                var c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default;
                 if (c != null)
                 {
                     return c;
@@ -660,10 +659,9 @@ namespace UnityEngine
             set => m_go.name = value;
         }
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => m_go.GetComponentInParent<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
 
         internal virtual bool ticks => false;
 
