@@ -206,11 +206,9 @@ namespace DG.Tweening
             return Shake(t, false, duration, strength, vibrato, fadeOut);
         }
 
-        // Kills the tweens aimed at this component or at its transform.
         public static int DOKill(this Component c, bool complete = false)
         {
-            object tr = c.transform;
-            return DOTween.KillWhere(t => ReferenceEquals(t.target, c) || ReferenceEquals(t.target, tr));
+            return DOTween.KillWhere(t => ReferenceEquals(t.target, c));
         }
     }
 
