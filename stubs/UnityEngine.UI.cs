@@ -15,13 +15,7 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> listeners = new List<Delegate>();
 
-        internal void Add(Delegate call)
-        {
-            if (call != null)
-            {
-                listeners.Add(call);
-            }
-        }
+        internal void Add(Delegate call) => listeners.Add(call);
 
         internal UnityEventBase CloneWith(Func<Delegate, Delegate> remap)
         {
