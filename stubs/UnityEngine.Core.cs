@@ -388,6 +388,9 @@ namespace UnityEngine
             {
                 CopyFields(pair.Key, pair.Value, map);
             }
+            // A root copy, placed where the original is in the world.
+            copy.transform.localPosition = srcGo.transform.position;
+            copy.transform.localRotation = srcGo.transform.rotation;
             if (srcGo.isAsset && Engine.assetDepth == 0)
             {
                 Engine.Print("[prefab] " + srcGo.name);

@@ -579,13 +579,9 @@ namespace UnityEngine
         public static float volume { get; set; } = 1f;
     }
 
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public SpaceAttribute(float height = 8f)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
