@@ -35,7 +35,12 @@ public static class Driver
                     hold < 0 ? 0 : float.Parse(words[hold + 1], CultureInfo.InvariantCulture));
                 break;
             case "key":
-                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                if (!Enum.TryParse(words[1], true, out KeyCode key))
+                {
+                    Engine.Print("[host] no key " + words[1]);
+                    break;
+                }
+                Input.PressKey(key);
                 Engine.Step(Engine.frameStep);
                 break;
             case "send":
