@@ -43,14 +43,6 @@ public static class Driver
                 Input.PressKey(key);
                 Engine.Step(Engine.frameStep);
                 break;
-            case "send":
-                GameObject receiver = Find(string.Join(" ", words.Skip(1).Take(words.Length - 2)));
-                if (receiver != null)
-                {
-                    receiver.SendMessage(words[words.Length - 1]);
-                    Engine.Step(Engine.frameStep);
-                }
-                break;
             case "load":
                 SceneManager.LoadScene(words[1]);
                 Engine.Step(Engine.frameStep);
@@ -81,11 +73,18 @@ public static class Driver
         return found;
     }
 
-    static bool Refused()
+    // A block layer eats all input; an open popup's mask takes the pointer from all under it.
+    static bool Refused(GameObject go)
     {
         if (BlockLayer.IsShowing)
         {
             Engine.Print("[host] input refused: a block layer is up");
+            return true;
+        }
+        BasePopUp popup = UnityEngine.Object.FindObjectsOfType<BasePopUp>().LastOrDefault(p => p.mask.raycastTarget);
+        if (popup != null && !go.transform.IsChildOf(popup.transform))
+        {
+            Engine.Print("[host] input refused: " + go.name + " is under the popup " + popup.name);
             return true;
         }
         return false;
@@ -99,7 +98,7 @@ public static class Driver
     public static void Tap(string name)
     {
         GameObject go = Find(name);
-        if (go == null || Refused())
+        if (go == null || Refused(go))
         {
             return;
         }
@@ -138,7 +137,7 @@ public static class Driver
     {
         GameObject go = Find(from);
         GameObject target = Find(to);
-        if (go == null || target == null || Refused())
+        if (go == null || target == null || Refused(go))
         {
             return;
         }

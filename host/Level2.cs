@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -63,9 +62,7 @@ public static partial class Builders
         var tool2 = Tool(Ui("Tool2", bar, 0, 120), game.OnTool2Hover, rubbish);
         tool2.sendEveryFrame = true;
         Particle("Dust", tool2.transform);
-        // Tool3 opens the puzzle; its pieces then move to their start slots.
-        var tool3 = Tool(Ui("Tool3", bar, 0, 0), game.OnTool3Click, board);
-        tool3.onTrigger.AddListener(t => Object.FindObjectsOfType<TimetablePopup>().Last().MoveItemToStartSlot());
+        Tool(Ui("Tool3", bar, 0, 0), game.OnTool3Click, board);
         Tool(Ui("Tool4", bar, 0, -120), game.OnTool4Hover, desk);
         var tool5 = Tool(Ui("Tool5", bar, 0, -240), game.OnTool5Hover, stains);
         tool5.sendEveryFrame = true;

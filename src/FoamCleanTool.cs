@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 // While dragged over the colliders of its foam tools, hides the foam nearest its trigger point
-// every cleanInterval seconds; when none is left it fires onComplete once.
+// every cleanInterval seconds; when every foam tool has made all its foam and none is left, it
+// fires onComplete once.
 public class FoamCleanTool : BaseTool
 {
     public FoamTool[] foamTools = new FoamTool[0];
@@ -20,11 +21,13 @@ public class FoamCleanTool : BaseTool
         }
         Vector3 point = drager.triggerPos.position;
         bool over = false;
+        bool made = true;
         int left = 0;
         Transform nearest = null;
         foreach (FoamTool tool in foamTools)
         {
             over |= tool.IsOver(point);
+            made &= tool.foamAddContainer.childCount >= tool.completeCount;
             for (int i = 0; i < tool.foamAddContainer.childCount; i++)
             {
                 Transform foam = tool.foamAddContainer.GetChild(i);
@@ -50,7 +53,7 @@ public class FoamCleanTool : BaseTool
         }
         m_Time = 0;
         nearest.gameObject.SetActive(false);
-        if (left == 1)
+        if (left == 1 && made)
         {
             m_Completed = true;
             onComplete.Invoke(this);

@@ -82,7 +82,8 @@ public class GamePageManager : BasePageManager
     }
 
     // Runs onUnlocked when the scene is open; else the store is the lock, with a video offer for
-    // this scene. It runs onUnlocked when it closes opened.
+    // this scene. It runs onUnlocked when it closes opened, and goes back to the map when it
+    // closes still locked.
     public void ShowSceneLock(string id, Action onUnlocked)
     {
         if (UnlockManager.instance.GetMapSceneUnlockStatus(id))
@@ -97,6 +98,10 @@ public class GamePageManager : BasePageManager
             if (UnlockManager.instance.GetMapSceneUnlockStatus(id))
             {
                 onUnlocked();
+            }
+            else
+            {
+                Loading.Create("MapPage");
             }
         });
     }

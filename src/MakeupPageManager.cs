@@ -48,7 +48,7 @@ public class MakeupPageManager : GamePageManager
         StoryBoardPopup.ShowStoyBoard("Level1/storyboard.png", "I don't know what to do with these vampire things on my face! It's just 10 minutes before my class, could you help me?",
             "lv1/lv1story", 6.5f, null, 0f).onCloseEvent.AddListener(() =>
             {
-                StartMakeup();
+                ((MakeupStoryViewController)storyView).StartGame();
             });
     }
 

@@ -25,6 +25,7 @@ public class TimetablePopup : BasePopUp
     protected override void OnStart()
     {
         base.OnStart();
+        MoveItemToStartSlot();
     }
 
     public void MoveItemToStartSlot()

@@ -39,7 +39,7 @@ public class HomeMapTests
         Assert.Equal("Reset all progress?", ConfirmPopUpController.instance.txtInfo.text);
         run.Do("tap No", "wait 1");
         Assert.Equal(4, Pref("UnlockMapLevel"));
-        run.Do("tap btnReset", "wait 1", "tap Yes", "wait 1", "tap btnRateUs", "wait 1", "tap Star5", "tap btnPrivacy", "wait 1");
+        run.Do("tap btnReset", "wait 1", "tap Yes", "wait 1", "tap btnRateUs", "wait 1", "tap Star5", "wait 1", "tap btnPrivacy", "wait 1");
         Assert.True(Pref("UnlockMapLevel") + Pref("CurrentLv") + UnlockManager.currentLv + Pref("rate_us") == 4 && run.Printed("[url] https://"));
         // Escape while asking adds nothing.
         run.Do("key Escape", "wait 1", "key Escape", "wait 1", "tap No", "wait 1");

@@ -5,7 +5,10 @@ using Xunit;
 // Level1, the makeup level: played through to the map, then the rules its steps rest on.
 public class Level1Tests
 {
-    static readonly string[] Start = { "wait 2", "tap StoryBoard", "wait 4" };
+    // The storyboard, the intro skipped, the ring found on the table and put together.
+    static readonly string[] Start = { "wait 2", "tap StoryBoard", "wait 4", "tap Skip", "wait 1.5", "tap OnTable", "wait 4",
+        "drag TopParts/r-1 to Slots/r-1", "wait 2.6", "drag TopParts/r-2 to Slots/r-2", "wait 2.6", "drag TopParts/r-3 to Slots/r-3", "wait 2.6",
+        "drag TopParts/r-4 to Slots/r-4", "wait 2.6", "drag TopParts/r-5 to Slots/r-5", "wait 7.6" };
     static readonly string[] Hair = { "drag Comb to Hair hold 14.5", "wait 1", "drag HairDye to Hair", "wait 3", "tap HairColor_2", "tap Back", "wait 2" };
     static readonly string[] Eyes = { "drag EyeBrush to EyeZone", "wait 3", "drag EyeshadowPaint to Eyelash", "tap Eyelash_2", "tap Sticker_1", "tap Close", "wait 2" };
     static readonly string[] Blush = { "drag FaceBrush to Face", "wait 3", "tap Blusher_2", "tap Back", "wait 2" };
@@ -25,6 +28,8 @@ public class Level1Tests
     public void LevelPlaysThroughToMapLevel2()
     {
         using var run = Level();
+        // The makeup starts once: Bella comes in and the bar slides in, one sound each.
+        Assert.Equal(2, run.Count("UI/RopeSwing"));
         run.Do(Hair).Do(Eyes).Do("drag Sponge to Dirt_1", "drag Sponge to Dirt_2").Do(Blush).Do("tap Progress", "wait 1");
         Assert.Equal(new[] { true, true, true, true, false }, GameRun.Marks());
         run.Do("tap Close", "wait 1.5", "tap SchoolBag", "wait 1.5");

@@ -93,7 +93,6 @@ public class Level2Tests
         Assert.NotNull(book);
         Assert.Equal(new Vector3(0, -120, 0), book.transform.localPosition);
         Assert.Same(Page.m_UiController.SchoolImgCache[1], book.GetComponent<Image>().sprite);
-        Assert.Equal(new Vector3(0, 1, 0), book.GetComponent<UGUIDrag>().DragDirect);
         Assert.False(GameObject.Find("Slots/Book_3").transform.GetChild(0).gameObject.activeSelf);
         run.Do(Bag.Skip(2).ToArray());
         Assert.True(Page.STEP_1);

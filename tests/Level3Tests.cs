@@ -32,8 +32,8 @@ public class Level3Tests
         Assert.Null(Engine.lastException);
     }
 
-    // A paid "all levels" on the lock opens the level and unlocks its Full_Level tool (the books)
-    // on the open page.
+    // Nothing under the lock answers and a paid "all content" leaves it up; a paid "all levels"
+    // opens the level and unlocks its Full_Level tool (the books) on the open page.
     [Fact]
     public void BuyingAllLevelsOnTheLockOpensItAndItsLevelTools()
     {
@@ -42,6 +42,8 @@ public class Level3Tests
         GameObject lockIcon = LibraryPageManager.Instance.uiController.firstBar.Find("Book/Lock").gameObject;
         Assert.True(lockIcon.activeSelf);
         PluginManager.Instance.purchaseAnswer = true;
+        run.Do("tap AllContent", "wait 1.5");
+        Assert.True(!run.Printed("[prefab] StoryBoardPopup") && IapPopUp.Instance != null);
         run.Do("tap AllLevels", "wait 2");
         Assert.False(lockIcon.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("all_level"));

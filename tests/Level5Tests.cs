@@ -29,15 +29,29 @@ public class Level5Tests
         Assert.Equal(5, run.Count("[particle] quanpingParticle"));
         run.Do("wait 9", "tap Skip", "wait 4", "tap Present", "wait 4");
         Assert.Equal(1, PlayerPrefs.GetInt("lv_complete_count"));
-        // The first line is typing.
-        string typed = page.nextStory.GetComponentInChildren<Text>().text;
+        // The first line is typing: a second later more of it stands.
+        Text text = page.nextStory.GetComponentInChildren<Text>();
+        string typed = text.text;
         Assert.InRange(typed.Length, 10, 40);
-        Assert.StartsWith(typed, "This is the end of the Secret High School Season 1.");
+        run.Do("wait 1");
+        Assert.True(text.text.Length > typed.Length && text.text.StartsWith(typed));
         Assert.False(run.Printed("[scene] MapPage"));
-        run.Do("wait 41");
+        run.Do("wait 40");
         Assert.True(run.Printed("[audio] play nextStory/next3"));
         Assert.Equal(8, run.Count("[audio] stop UI/Type"));
         Assert.True(run.Printed("[scene] MapPage"));
+        Assert.Null(Engine.lastException);
+    }
+
+    // The rinse counts only when all the foam is made: four foams rinsed leave step 4 open.
+    [Fact]
+    public void TheRinseWaitsForAllTheFoam()
+    {
+        using var run = GameRun.AllLevels();
+        run.Load("Level5").Do("wait 10", "drag Tool4 to DirtyFace", "wait 1", "drag Tool5 to Face hold 0.3", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1");
+        Assert.False(SpaPageManager.Instance.STEP_4);
+        run.Do("drag Tool5 to Face hold 1.5", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1");
+        Assert.True(SpaPageManager.Instance.STEP_4);
         Assert.Null(Engine.lastException);
     }
 

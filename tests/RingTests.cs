@@ -15,7 +15,7 @@ public class RingTests
     public void IntroThenRingAssembledStartsMakeup()
     {
         using var run = new GameRun();
-        run.Load(Scene).Do("send StoryView StartGame", "wait 3.3");
+        run.Load(Scene).Do("wait 2", "tap StoryBoard", "wait 4");
         var view = (MakeupStoryViewController)MakeupPageManager.Instance.storyView;
         Assert.True(view.btnSkip.gameObject.activeSelf);
         Assert.True(run.Printed("[audio] play lv1/dialogue1"));
@@ -23,6 +23,7 @@ public class RingTests
         Assert.False(view.gameObject.activeSelf);
         Assert.Equal(7.8f, view.container.localPosition.x, 3);
         run.Do("tap OnTable", "wait 4");
+        Assert.False(MakeupPageManager.Instance.gameViewController.gameObject.activeSelf);
         var popup = RingPopupController.Instance;
         // Scattered onto the same-named points, then dragged home one by one.
         Assert.Equal(Point(popup, "r-3"), popup.topParts.Find("r-3").position);
@@ -47,11 +48,10 @@ public class RingTests
     public void UnderBedAsksAgainAndAStrayPartGoesBack()
     {
         using var run = new GameRun();
-        run.Load(Scene).Do("send StoryView StartGame", "wait 3.3", "tap Skip", "wait 1.5", "tap UnderBed", "wait 1.5");
+        run.Load(Scene).Do("wait 2", "tap StoryBoard", "wait 4", "tap Skip", "wait 1.5", "tap UnderBed", "wait 1.5");
         Assert.True(run.Printed("[prefab] UnderBedPopup"));
-        Assert.Null(RingPopupController.Instance);
-        // Waits out the block layer of the makeup bar, which the storyboard's close slides in.
-        run.Do("tap Close", "wait 3");
+        Assert.True(RingPopupController.Instance == null);
+        run.Do("tap Close", "wait 1.5");
         Assert.Equal(2, run.Count("[prefab] RingSelectPopup"));
         run.Do("tap OnTable", "wait 4");
         var popup = RingPopupController.Instance;

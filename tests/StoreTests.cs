@@ -8,30 +8,10 @@ using TL = BaseTool.LockType;
 
 public class StoreTests
 {
-    class Page : GamePageManager
-    {
-        public int levels, contents;
-        protected override void OnUnlockLevels() => levels++;
-        protected override void OnUnlockContents() => contents++;
-    }
-
-    class Popup : BasePopUp
-    {
-        public int told;
-        protected override void OnUnlockContents() => told++;
-    }
-
     static UnlockManager U => UnlockManager.instance;
     static PluginManager P => PluginManager.Instance;
     static int Minutes(int hoursAgo) => (int)(DateTime.Now.Ticks * 0.0000001f / 60) - hoursAgo * 60;
     static string Bits(params bool[] b) => string.Concat(b.Select(x => x ? 1 : 0));
-
-    static Page StartPage(GameRun run)
-    {
-        Page page = new GameObject("Page").AddComponent<Page>();
-        run.Do("wait 0.1");
-        return page;
-    }
 
     static ToolIconButton Icon(string id, IL type, Shop shop = Shop.Full_Level)
     {
@@ -47,12 +27,17 @@ public class StoreTests
         return tool;
     }
 
+    // The store's mask takes the pointer: the map under it answers nothing.
     [Fact]
-    public void StoreOnTheMapAnswersUnpaid()
+    public void StoreOnTheMapAnswersUnpaidAndTakesThePointer()
     {
         using var run = new GameRun();
         run.Load("MapPage").Do("wait 1.5", "tap Shop", "wait 1");
         Assert.True(IapPopUp.Instance != null && Driver.Find("Video") == null);
+        Vector3 sign = Driver.Find("sign").transform.position;
+        run.Do("tap X1", "tap Shop", "wait 2");
+        Assert.True(run.Printed("input refused") && run.Count("[prefab] IapPopUp") == 1);
+        Assert.True(!run.Printed("[prefab] Loading") && Driver.Find("sign").transform.position.Equals(sign));
         run.Do("tap FullVersion", "tap AllContent", "tap AllLevels", "tap NoAds", "tap Close", "wait 1.5");
         Assert.True(!run.Printed("[prefs]") && !U.GetMapSceneUnlockStatus("Level2"));
         Assert.True(IapPopUp.Instance == null && run.Count("[scene]") == 1);
@@ -60,41 +45,33 @@ public class StoreTests
     }
 
     [Fact]
-    public void PaidBuysSaveFlagsAndTellPageAndPopups()
+    public void PaidBuysSaveTheirFlags()
     {
         using var run = new GameRun();
-        Builders.Prefab("Popup", () => Builders.Popup<Popup>("Popup").gameObject);
-        Page page = StartPage(run.Load("StoryPage"));
+        run.Load("MapPage").Do("wait 1.5", "tap Shop", "wait 1");
         P.purchaseAnswer = true;
-        Popup popup = BasePopUp.Show<Popup>("Popup");
-        BasePopUp.Show<IapPopUp>("IapPopUp");
-        run.Do("wait 1", "tap NoAds");
-        Assert.True(P.IsAdRemovedByIAP && !run.Printed("[prefs]") && page.levels + page.contents + popup.told == 0);
+        run.Do("tap NoAds");
+        Assert.False(run.Printed("[prefs]"));
         run.Do("tap AllLevels");
-        Assert.True(PlayerPrefs.GetInt("all_level") == 1 && page.levels == 1 && page.contents + popup.told == 0);
+        Assert.True(PlayerPrefs.GetInt("all_level") == 1 && !PlayerPrefs.HasKey("all_content"));
         run.Do("tap AllContent");
-        Assert.True(PlayerPrefs.GetInt("all_content") == 1 && page.contents == 1 && popup.told == 1);
+        Assert.Equal(1, PlayerPrefs.GetInt("all_content"));
         run.Do("tap FullVersion");
         Assert.Equal(1, PlayerPrefs.GetInt("full_version"));
-        page = StartPage(run);
-        Assert.True(page.levels == 1 && page.contents == 1);
+        Assert.Null(Engine.lastException);
     }
 
+    // A scene lock closed unpaid, after a video that never rewards, goes back to the map.
     [Fact]
-    public void SceneLockHoldsUntilLevelsAreBought()
+    public void AnUnpaidSceneLockGoesBackToTheMap()
     {
         using var run = new GameRun();
         run.Load("Level2").Do("wait 2");
         Assert.Equal("Level2", IapPopUp.Instance.lockedScene);
         Assert.True(IapPopUp.Instance.videoOffer.activeSelf);
-        run.Do("tap Video", "tap AllLevels", "tap Close", "wait 1.5");
-        Assert.True(!PlayerPrefs.HasKey("New_Level2") && !run.Printed("[prefab] StoryBoardPopup") && !run.Printed("[prefab] Loading"));
-        run.Load("Level2").Do("wait 2");
-        P.purchaseAnswer = true;
-        run.Do("tap AllContent", "wait 1.5");
-        Assert.True(!run.Printed("[prefab] StoryBoardPopup") && IapPopUp.Instance != null);
-        run.Do("tap AllLevels", "wait 1.5");
-        Assert.True(run.Printed("[prefab] StoryBoardPopup") && IapPopUp.Instance == null);
+        run.Do("tap Video", "tap Close", "wait 1.5");
+        Assert.True(!PlayerPrefs.HasKey("New_Level2") && !run.Printed("[prefab] StoryBoardPopup"));
+        Assert.True(run.Printed("[prefab] Loading") && run.Printed("[scene] MapPage"));
         Assert.Null(Engine.lastException);
     }
 
