@@ -106,7 +106,7 @@ public static class Driver
         Vector3 point = go.transform.position;
         if (IsUI(go))
         {
-            var data = new PointerEventData(null) { position = point, pressPosition = point };
+            var data = new PointerEventData(null) { position = point };
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
@@ -146,7 +146,7 @@ public static class Driver
         Vector3 end = target.transform.position;
         if (IsUI(go))
         {
-            var data = new PointerEventData(null) { position = start, pressPosition = start };
+            var data = new PointerEventData(null) { position = start };
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             GameObject dragged = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
             Engine.Step(Engine.frameStep);

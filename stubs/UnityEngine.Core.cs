@@ -55,10 +55,6 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             tickers.Where(c => Object.IsAlive(c) && !c.gameObject.isAsset).ToList().ForEach(c => c.Tick(Time.deltaTime));
-            foreach (var mb in Live(true))
-            {
-                mb.Call(Messages.LateUpdate);
-            }
             var due = destroyQueue.Where(e => e.Value <= now + 1e-6).ToList();
             destroyQueue.RemoveAll(due.Contains);
             due.ForEach(e => DestroyNow(e.Key));
@@ -216,10 +212,6 @@ namespace UnityEngine
                     mb.enableCalled = false;
                     mb.Call(Messages.OnDisable);
                 }
-                if (mb.awoken)
-                {
-                    mb.Call(Messages.OnDestroy);
-                }
                 mb.StopAllCoroutines();
             }
             c.destroyed = true;
@@ -300,8 +292,8 @@ namespace UnityEngine
 
     static class Messages
     {
-        public const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, LateUpdate = 4, OnDisable = 5, OnDestroy = 6;
-        static readonly string[] names = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
+        public const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, OnDisable = 4;
+        static readonly string[] names = { "Awake", "OnEnable", "Start", "Update", "OnDisable" };
         static readonly Dictionary<Type, MethodInfo[]> cache = new Dictionary<Type, MethodInfo[]>();
 
         // The most derived parameterless declaration, public or not, as the engine finds it.

@@ -417,7 +417,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public AnimationState this[string name] => states.Find(s => s.name == name);
-        public bool isPlaying => states.Exists(s => s.enabled);
         public AnimationClip GetClip(string name) => this[name]?.clip;
 
         public void AddClip(AnimationClip clip, string newName)
@@ -480,23 +479,13 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [field: NonSerialized] public bool isPlaying { get; private set; }
-
-        public void Play(bool withChildren = true)
+        public void Play()
         {
             Engine.Print("[particle] " + name);
-            foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
-            {
-                p.isPlaying = true;
-            }
         }
 
-        public void Stop(bool withChildren = true)
+        public void Stop()
         {
-            foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
-            {
-                p.isPlaying = false;
-            }
         }
     }
 
@@ -514,7 +503,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         [field: NonSerialized] public float time { get; set; }
-        public bool isPlaying => playing;
 
         public void Play() => PlayDelayed(0f);
 
