@@ -81,6 +81,12 @@ public static class Driver
             Engine.Print("[host] input refused: a block layer is up");
             return true;
         }
+        Vector3 scale = go.transform.lossyScale;
+        if (scale.x == 0 || scale.y == 0)
+        {
+            Engine.Print("[host] input refused: " + go.name + " has no size on screen");
+            return true;
+        }
         BasePopUp popup = UnityEngine.Object.FindObjectsOfType<BasePopUp>().LastOrDefault(p => p.mask.raycastTarget);
         if (popup != null && !go.transform.IsChildOf(popup.transform))
         {

@@ -43,12 +43,16 @@ public class Level5Tests
         Assert.Null(Engine.lastException);
     }
 
-    // The rinse counts only when all the foam is made: four foams rinsed leave step 4 open.
+    // The story's Skip, still at zero size, takes no tap. The rinse counts only when all the foam
+    // is made: four foams rinsed leave step 4 open.
     [Fact]
     public void TheRinseWaitsForAllTheFoam()
     {
         using var run = GameRun.AllLevels();
-        run.Load("Level5").Do("wait 10", "drag Tool4 to DirtyFace", "wait 1", "drag Tool5 to Face hold 0.3", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1");
+        run.Load("Level5").Do("wait 10", "tap Skip", "wait 4");
+        Assert.True(run.Printed("[host] input refused: Skip has no size on screen"));
+        Assert.False(run.Printed("lv_complete_count") || run.Printed("[prefab] PresentPopup"));
+        run.Do("drag Tool4 to DirtyFace", "wait 1", "drag Tool5 to Face hold 0.3", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1");
         Assert.False(SpaPageManager.Instance.STEP_4);
         run.Do("drag Tool5 to Face hold 1.5", "wait 1", "drag Tool6 to Face hold 1.5", "wait 1");
         Assert.True(SpaPageManager.Instance.STEP_4);
