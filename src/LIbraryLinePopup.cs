@@ -16,6 +16,7 @@ public class LIbraryLinePopup : BasePopUp
     public void OnCollisionCheck(int index)
     {
         completeNum++;
+        int num = completeNum;
         LineObj[index].SetActive(false);
         LineCompleteObj[index].SetActive(true);
 
@@ -26,9 +27,8 @@ public class LIbraryLinePopup : BasePopUp
 
         LineCompleteObj[index].transform.DOScaleX(1f, 1f).OnComplete(() =>
         {
-            // Read when the 1s scale ends, so "nice" plays only if the count is exactly 2 at that
-            // time.
-            if (completeNum == 2)
+            // The count taken when this line was made, so "nice" plays once, for the second line.
+            if (num == 2)
             {
                 AudioManager.Instance.PlaySoundEffect("lv3/nice", 1.0f, 0f);
             }

@@ -108,10 +108,13 @@ public class LibraryPageManager : GamePageManager {
         yield return new WaitForSeconds(1.5f);
         skip.gameObject.SetActive(true);
         // Skipping freezes the Spine animation and stops this manager's coroutines, including this
-        // one, then jumps straight to the level-complete screen.
+        // one, ends the shake and the talk they would end, then jumps straight to the
+        // level-complete screen.
         skip.onTouchClick.AddListener(() => {
             skeletonAnim.timeScale = 0;
             StopAllCoroutines();
+            Camera.main.gameObject.GetComponent<CameraShake>().StopShake();
+            talkUI.gameObject.SetActive(false);
             StartCoroutine(ShowLevelComplete());
         });
 
@@ -140,6 +143,8 @@ public class LibraryPageManager : GamePageManager {
 
     IEnumerator ShowLevelComplete()
     {
+        // Either way in, the skip goes, so the level completes once.
+        skip.gameObject.SetActive(false);
         // Raises the unlocked map to 4 only when it is lower, so progress already made on later
         // maps is never lowered.
         if (UnlockManager.instance.GetUnlockMapLevel() < 4)

@@ -249,9 +249,10 @@ public class LibraryUIController : MonoBehaviour
 
     public void ShowProgressChangeAnim()
     {
-        // Killing first keeps repeated calls from stacking spins. Rotation is reset to identity so
-        // the next spin starts from zero.
+        // Killing first keeps repeated calls from stacking spins. Rotation is reset to identity
+        // before and after so the next spin starts from zero.
         btnProgress.DOKill();
+        btnProgress.localRotation = Quaternion.identity;
         btnProgress.DOLocalRotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.InOutQuart).OnComplete(()=>
         {
             btnProgress.localRotation = Quaternion.identity;

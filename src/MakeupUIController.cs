@@ -78,7 +78,7 @@ public class MakeupUIController : MonoBehaviour
     {
         m_HandTipQue.Kill(false);
         handTip.gameObject.SetActive(true);
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        handTip.GetComponentInChildren<Image>().color = new Color(1, 1, 1, 0);
 
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
@@ -266,9 +266,10 @@ public class MakeupUIController : MonoBehaviour
     public void ShowProgressChangeAnim()
     {
         btnProgress.DOKill(false);
+        btnProgress.localRotation = Quaternion.identity;
 
-        // FastBeyond360 makes the full turn happen; the rotation is reset afterwards so repeated
-        // calls start from zero.
+        // FastBeyond360 makes the full turn happen; the rotation is reset before and after so
+        // repeated calls start from zero.
         btnProgress.DOLocalRotate(new Vector3(0, 0, 360), 1f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuart).OnComplete(() =>
         {
             btnProgress.localRotation = Quaternion.identity;

@@ -46,9 +46,9 @@ public class PackBagPopupController : BasePopUp {
         Transform cont = item.GetComponent<CollisionTriggerTool>().colliders[0].transform;
         // Items with index above 3 take a sibling order matching their index to control draw
         // order.
+        item.SetParent(cont);
         if (i > 3)
             item.transform.SetSiblingIndex(i);
-        item.SetParent(cont);
         // Indices 0 to 3 get the sparkle at one spot, the rest at another.
         if (i < 4) {
             MakeupPageManager.Instance.quanpingsmallParticle.transform.localPosition = new Vector3(1.28f, -2.08f);

@@ -197,7 +197,7 @@ public class RingPopupController :BasePopUp
         AudioManager.Instance.PlaySoundEffect("lv1/lv1_2");
 
         topParts.DOScale(1.2f, 1);
-        topParts.DOLocalMoveY(topParts.position.y -100, 1);
+        topParts.DOLocalMoveY(topParts.localPosition.y -100, 1);
         MakeupPageManager.Instance.ringParticle.Play();
         AudioManager.Instance.PlaySoundEffect("UI/Star_Dust_SFX");
 

@@ -78,9 +78,9 @@ public class SpaPageUIController : MonoBehaviour
     {
         m_HandTipQue.Kill(false);
         handTip.gameObject.SetActive(true);
-        // The colour is reset to opaque white because a killed sequence can leave the image faded
-        // out.
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        // The colour is reset to clear white so the first step fades the hand in, whatever a
+        // killed sequence left.
+        handTip.GetComponentInChildren<Image>().color = new Color(1, 1, 1, 0);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
 
@@ -185,6 +185,7 @@ public class SpaPageUIController : MonoBehaviour
     public void ShowProgressChangeAnim()
     {
         btnProgress.DOKill();
+        btnProgress.localRotation = Quaternion.identity;
         btnProgress.DOLocalRotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.InOutQuart).OnComplete(() =>
         {
             btnProgress.localRotation = Quaternion.identity;
@@ -200,9 +201,9 @@ public class SpaPageUIController : MonoBehaviour
         drager.OnTweenOverAction += Tool1Back;
         var paper = drager.transform.Find("Paper") as RectTransform;
         paper.DOKill();
-        // The paper is reset to y 0 before tweening to 50, so repeated pickups always start from
-        // the same height even if a previous tween was killed midway.
-        paper.anchoredPosition = new Vector2(paper.anchoredPosition.x, 0);
+        // The paper is reset to its resting y 17.4 before tweening to 50, so repeated pickups
+        // always start from the same height even if a previous tween was killed midway.
+        paper.anchoredPosition = new Vector2(paper.anchoredPosition.x, 17.4f);
         paper.DOAnchorPosY(50, 0.3f).SetEase(Ease.OutBack).OnComplete(() =>
         {
             drager.dragTarget.GetComponent<Image>().color = Color.white;

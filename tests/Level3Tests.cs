@@ -25,11 +25,44 @@ public class Level3Tests
         LibraryPageManager page = LibraryPageManager.Instance;
         Assert.True(page.STEP_1 && page.STEP_2 && page.STEP_3 && page.STEP_4 && page.STEP_5);
         Assert.Equal(5, run.Count("[particle] quanpingParticle"));
-        run.Do("wait 4", "tap Skip", "wait 2", "tap Present", "wait 3");
+        run.Do("wait 4", "tap Skip");
+        Assert.False(page.talkUI.gameObject.activeSelf);
+        run.Do("wait 2", "tap Present", "wait 3");
         Assert.Equal(4, PlayerPrefs.GetInt("UnlockMapLevel"));
         Assert.Equal(1, PlayerPrefs.GetInt("lv_complete_count"));
         Assert.True(run.Printed("[scene] MapPage"));
         Assert.Null(Engine.lastException);
+    }
+
+    // The story of a finished level: the storyboard closed, the five steps set.
+    static GameRun Story()
+    {
+        var run = GameRun.AllLevels();
+        run.Load("Level3").Do("wait 3", "tap StoryBoard", "wait 1");
+        LibraryPageManager page = LibraryPageManager.Instance;
+        page.STEP_1 = page.STEP_2 = page.STEP_3 = page.STEP_4 = page.STEP_5 = true;
+        page.CheckLevelComplete(false);
+        return run;
+    }
+
+    // A skip in the camera shake ends the shake; a skip once the story has played out is gone,
+    // so the level completes once.
+    [Fact]
+    public void TheStorySkipEndsTheShakeAndCompletesOnce()
+    {
+        using (var run = Story())
+        {
+            Transform camera = Camera.main.transform;
+            Vector3 still = camera.localPosition;
+            run.Do("wait 11", "tap Skip", "wait 1");
+            Assert.Equal(still, camera.localPosition);
+        }
+        using (var run = Story())
+        {
+            run.Do("wait 18.2", "tap Skip", "wait 2");
+            Assert.Equal(1, PlayerPrefs.GetInt("lv_complete_count"));
+            Assert.Null(Engine.lastException);
+        }
     }
 
     // Nothing under the lock answers and a paid "all content" leaves it up; a paid "all levels"
