@@ -103,7 +103,7 @@ public class ClassRoomGameController : BaseView
         var col = tool.currentCollider.transform;
         // The slot index is the last character of the collider name, so "Rubbish3" gives 3; a name
         // ending in a non-digit throws, and only one digit is read.
-        int rubishIndex = int.Parse(col.name.ToCharArray()[col.name.Length-1].ToString());
+        int rubishIndex = int.Parse(col.name[col.name.Length-1].ToString());
 
         var target = tool.drager.dragTarget;
         target.GetComponentInChildren<ParticleSystem>().Play();
@@ -195,7 +195,7 @@ public class ClassRoomGameController : BaseView
         tool.drager.dragTarget.gameObject.GetComponent<Animation>().enabled = false;
         ClassRoomPageManager.Instance.m_UiController.BaghandTips.SetActive(false);
         // Resets the scale the stopped animation may have left on the target.
-        tool.drager.dragTarget.localScale = Vector3.one * 1;
+        tool.drager.dragTarget.localScale = Vector3.one;
     }
 
     public void EndDragDeskObject(UGUIDrag drag)
@@ -222,8 +222,6 @@ public class ClassRoomGameController : BaseView
 
     public void PlayTimetableComeout()
     {
-        var finalBar = ClassRoomPageManager.Instance.m_UiController.m_FirstBar;
-        var tool = finalBar.Find("Tool3").GetComponent<CollisionTriggerTool>();
         StartCoroutine(PlayTimetbaleComoutAnim());
     }
 
@@ -245,8 +243,7 @@ public class ClassRoomGameController : BaseView
         // The 1.5 s wait lets the popup finish closing before the timetable fades in.
         yield return new WaitForSeconds(1.5f);
         m_Timetable.gameObject.SetActive(true);
-        SpriteRenderer tempSpriteRenderer = m_Timetable.GetComponent<SpriteRenderer>();
-        tempSpriteRenderer.DOColor(new Color(1, 1, 1, 1), 0.6f);
+        m_Timetable.GetComponent<SpriteRenderer>().DOColor(new Color(1, 1, 1, 1), 0.6f);
         if (!ClassRoomPageManager.Instance.STEP_3)
         {
             ClassRoomPageManager.Instance.STEP_3 = true;
@@ -283,7 +280,7 @@ public class ClassRoomGameController : BaseView
         tool.drager.dragTarget.gameObject.SetActive(true);
         tool.drager.SetDefaultPosition();
         tool.SetDragEnable(true);
-        tool.enabled = (true);
+        tool.enabled = true;
         ZoomOut();
         ClassRoomUIController.Instance.ShowFirstBar();
         BlackMask.SetActive(false);

@@ -117,13 +117,13 @@ public class HomePageManager : GamePageManager
         confirm.txtInfo.fontSize += 5;
 
         // Confirming resets only the map level and current level.
-        confirm.Show("Reset all progress?", (System.Action<bool>)((bool ok) =>
+        confirm.Show("Reset all progress?", (bool ok) =>
         {
             if (ok)
             {
                 UnlockManager.instance.ResetMapLevel();
             }
-        }));
+        });
     }
 
     public void OnClickRateus()

@@ -87,7 +87,7 @@ public class LibraryGameViewController : BaseView
         {
             StartCoroutine(OpenLight(evt.pressObject.transform.parent.gameObject));
             // Hiding the light object stops further presses on it, so OpenLight runs only once.
-            evt.pressObject.gameObject.gameObject.SetActive(false);
+            evt.pressObject.gameObject.SetActive(false);
             StartCoroutine(closePaperNotice());
         }
     }
@@ -268,7 +268,7 @@ public class LibraryGameViewController : BaseView
         // this object was created.
         cleanNum++;
         tool.drager.enabled = false;
-        Transform target = tool.drager.dragTarget as Transform;
+        Transform target = tool.drager.dragTarget;
         target.GetComponentInChildren<ParticleSystem>().Play();
         var offset = tool.drager.orginToTriggerOffset;
         Sequence sequence = DOTween.Sequence();
@@ -323,7 +323,7 @@ public class LibraryGameViewController : BaseView
         Transform col = tool.currentCollider.transform;
         // Parsed but not used below; throws FormatException if the collider name does not end in a
         // digit.
-        int index = int.Parse(col.name.ToCharArray()[col.name.Length - 1].ToString());
+        int index = int.Parse(col.name[col.name.Length - 1].ToString());
         Transform target = tool.drager.dragTarget;
         target.GetComponentInChildren<ParticleSystem>().Play();
         var offset = tool.drager.orginToTriggerOffset;

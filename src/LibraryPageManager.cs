@@ -149,7 +149,7 @@ public class LibraryPageManager : GamePageManager {
         // maps is never lowered.
         if (UnlockManager.instance.GetUnlockMapLevel() < 4)
         {
-            BasePageManager.sharedData["UnlockedMap"] = (int)(4);
+            BasePageManager.sharedData["UnlockedMap"] = 4;
             UnlockManager.instance.SetMapLevel(4);
         }
         UnlockManager.instance.SaveLvCompleteCount();

@@ -63,7 +63,7 @@ public class MakeupGameViewController:BaseView
 	public void Showbella()
 	{
 		AudioManager.Instance.PlaySoundEffect ("UI/RopeSwing");
-		ShortcutExtensions.DOLocalMoveX (this.bella, 0.9f, 0.4f, false).SetEase (Ease.OutBack);
+		this.bella.DOLocalMoveX (0.9f, 0.4f, false).SetEase (Ease.OutBack);
 		StartCoroutine (EyeCloseControl ());
 	}
 

@@ -159,7 +159,7 @@ public class MakeupStoryViewController : StoryViewController
     {
         // Requires the texture to be preloaded under this key, otherwise the lookup fails.
         m_bellaTex = bellaMateria.mainTexture;
-        bellaMateria.mainTexture = (Texture)loadedTexture2D["Level1/VampireBella.png"];
+        bellaMateria.mainTexture = loadedTexture2D["Level1/VampireBella.png"];
         gameObject.SetActive(true);
         StartCoroutine(PlayBellaAnim());
     }

@@ -179,7 +179,7 @@ public class MakeupUIController : MonoBehaviour
         bar.SetParent(m_SecondContent);
         bar.localScale = Vector3.one;
         // Starts the bar half its height up so the tween to y 0 at 1.4s scrolls it into view.
-        bar.anchoredPosition = new Vector2(0, bar.sizeDelta.y * 0.5f);;
+        bar.anchoredPosition = new Vector2(0, bar.sizeDelta.y * 0.5f);
         // Content height matches the bar so the scroll view fits exactly one bar.
         m_SecondContent.sizeDelta = new Vector2(m_SecondContent.sizeDelta.x, bar.sizeDelta.y);
         m_SecondContent.anchoredPosition = Vector2.zero;

@@ -29,16 +29,16 @@ public class MapUIController : MonoBehaviour
         // "audio" 1 means sound on, but the toggle is on when muted. The value is therefore
         // inverted both when read here and in OnAudioChange.
         int audio = PlayerPrefs.GetInt("audio", 1);
-        btnSound.GetComponent<Toggle>().isOn = audio == 0;
+        btnSound.isOn = audio == 0;
         // The listener is attached after isOn is set, so the initial state neither plays the click
         // sound nor writes prefs.
-        btnSound.GetComponent<Toggle>().onValueChanged.AddListener(OnAudioChange);
+        btnSound.onValueChanged.AddListener(OnAudioChange);
     }
 
     private void OnAudioChange (bool flag)
     {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
-        btnSound.GetComponent<Toggle>().isOn = flag;
+        btnSound.isOn = flag;
         PlayerPrefs.SetInt("audio", flag ? 0 : 1);
         AudioListener.volume = flag ? 0 : 1;
         PlayerPrefs.Save();

@@ -159,7 +159,7 @@ public class RingPopupController :BasePopUp
 
                 m_Count++;
                 // With 5 slots, each placed part adds 0.2 to the bar.
-                proBar.progress = ((float)m_Count / bottomPartsPoints.childCount);
+                proBar.progress = (float)m_Count / bottomPartsPoints.childCount;
                 // Only the part that fills the last slot starts completion, so Complete runs once.
                 if (m_Count == bottomPartsPoints.childCount)
                 {

@@ -70,7 +70,7 @@ public class SpaPageManager : GamePageManager
 
     protected override void OnUnlockLevels()
     {
-        uiController.UnlockLevels();;
+        uiController.UnlockLevels();
     }
 
     /// <summary>
