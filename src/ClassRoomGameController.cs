@@ -67,17 +67,17 @@ public class ClassRoomGameController : BaseView
     {
         // Each hover call makes the stain 0.015 more transparent; starting from full alpha, about
         // 61 calls take it below 0.1.
-        var collider = tool.currentCollider.GetComponent<SpriteRenderer>();
-        var c = collider.color;
+        var stain = tool.currentCollider.GetComponent<SpriteRenderer>();
+        var c = stain.color;
         c.a -= 0.015f;
-        collider.color = c;
+        stain.color = c;
 
         if (c.a < 0.1f)
         {
-            ClassRoomPageManager.Instance.quanpingsmallParticle.transform.position = collider.transform.position;
+            ClassRoomPageManager.Instance.quanpingsmallParticle.transform.position = stain.transform.position;
             ClassRoomPageManager.Instance.quanpingsmallParticle.Play();
             AudioManager.Instance.PlaySoundEffect("UI/shiny");
-            Destroy(collider.gameObject);
+            Destroy(stain.gameObject);
 
             tool5Count++;
 
@@ -108,22 +108,22 @@ public class ClassRoomGameController : BaseView
         var target = tool.drager.dragTarget;
         target.GetComponentInChildren<ParticleSystem>().Play();
         Vector3 offset = tool.drager.orginToTriggerOffset;
-        Sequence tweenArray = DOTween.Sequence();
-        tweenArray.Append(target.DOMove(col.position + offset + new Vector3(0.5f, 0, 0), 0.2f));
-        tweenArray.AppendCallback(() => {
+        Sequence sequence = DOTween.Sequence();
+        sequence.Append(target.DOMove(col.position + offset + new Vector3(0.5f, 0, 0), 0.2f));
+        sequence.AppendCallback(() => {
             AudioManager.Instance.PlaySoundEffect("lv2/blusher_use");
         });
-        tweenArray.Append(target.DOLocalRotate(new Vector3(0, 0, 20), 0.2f));
-        tweenArray.Append(target.DOLocalRotate(new Vector3(0, 0, 0), 0.2f));
-        tweenArray.Append(target.DOLocalRotate(new Vector3(0, 0, 20), 0.2f));
-        tweenArray.Append(target.DOLocalRotate(new Vector3(0, 0, 0), 0.2f));
-        tweenArray.Append(target.DOLocalRotate(new Vector3(0, 0, 20), 0.2f));
-        tweenArray.Append(target.DOLocalRotate(new Vector3(0, 0, 0), 0.2f));
-        tweenArray.Play();
+        sequence.Append(target.DOLocalRotate(new Vector3(0, 0, 20), 0.2f));
+        sequence.Append(target.DOLocalRotate(new Vector3(0, 0, 0), 0.2f));
+        sequence.Append(target.DOLocalRotate(new Vector3(0, 0, 20), 0.2f));
+        sequence.Append(target.DOLocalRotate(new Vector3(0, 0, 0), 0.2f));
+        sequence.Append(target.DOLocalRotate(new Vector3(0, 0, 20), 0.2f));
+        sequence.Append(target.DOLocalRotate(new Vector3(0, 0, 0), 0.2f));
+        sequence.Play();
         tool.HideDraggingTip();
         // The drag is turned back on only after the sweep finishes, so the broom cannot be grabbed
         // mid-animation.
-        tweenArray.OnComplete(() => {
+        sequence.OnComplete(() => {
             target.GetComponentInChildren<ParticleSystem>().Stop();
             Destroy(col.gameObject);
             tool.SetDragEnable(true);

@@ -13,19 +13,19 @@ public class DragLine : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDrag
     public BoxCollider2D targetBox;
 
     private Vector2 startSize;
-    private Vector2 worldPos;
-    private Vector3 worldPos1;
+    private Vector2 localPos;
+    private Vector3 worldPos;
     private Vector2 boxOffset;
     private bool isSend;
     public UnityEvent BoxCollision = new UnityEvent();
 
     public void OnDrag(PointerEventData eventData)
     {
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(dragTarget, eventData.position, Camera.main, out worldPos);
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(dragTarget, eventData.position, Camera.main, out worldPos1);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(dragTarget, eventData.position, Camera.main, out localPos);
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(dragTarget, eventData.position, Camera.main, out worldPos);
 
         // Length is measured along local x. With a right-side pivot it is taken as absolute.
-        float length = worldPos.x - dragTarget.localPosition.x;
+        float length = localPos.x - dragTarget.localPosition.x;
         if (dragTarget.pivot.x > 0.5f)
         {
             length = Mathf.Abs(length);
@@ -50,7 +50,7 @@ public class DragLine : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDrag
         size.x = length;
         dragTarget.sizeDelta = size;
 
-        Vector3 pos = worldPos1 - dragTarget.position;
+        Vector3 pos = worldPos - dragTarget.position;
         pos.Normalize();
 
         float angle = Vector2.Angle(new Vector2(1, 0), new Vector2(pos.x, pos.y)) + 10;

@@ -174,7 +174,7 @@ public class MakeupGameViewController:BaseView
 	/// Unsubscribes itself, so only the first drag end after completion shows the block layer. The
 	/// layer is removed once the tool tweens back.
 	/// </summary>
-	void OnColorHairToolEndDrag(UGUIDrag drager, PointerEventData arg2)
+	void OnColorHairToolEndDrag(UGUIDrag drager, PointerEventData eventData)
 	{
 		drager.OnEndDragAction -= OnColorHairToolEndDrag;
 
@@ -425,8 +425,8 @@ public class MakeupGameViewController:BaseView
 		// The blush id is the text after the last underscore of the object name; for example,
 		// "btn_3" loads "Level1/blusher/blusher_3.png". A name without an underscore uses the
 		// whole name.
-		string t = go.name.Substring (go.name.LastIndexOf ("_") + 1);
-		string path = "Level1/blusher/blusher_"+ t+".png";
+		string id = go.name.Substring (go.name.LastIndexOf ("_") + 1);
+		string path = "Level1/blusher/blusher_"+ id+".png";
 		StartCoroutine(LoadSpriteAndReplace (path, this.blusher));
 
 		GamePageManager.gamePageInstance.SetSounds (new string[]{ "lv1/perfect", "lv1/amazing", "lv1/stunning"});

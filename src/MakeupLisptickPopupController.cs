@@ -127,9 +127,9 @@ public class MakeupLisptickPopupController : BasePopUp
         // gems.
         if (bar == lisptickIcon)
         {
-            foreach (var drag in mouthContainer.GetComponentsInChildren<Collider2D>(true))
+            foreach (var collider in mouthContainer.GetComponentsInChildren<Collider2D>(true))
             {
-                drag.enabled = false;
+                collider.enabled = false;
             }
             //show hand tip
             if (handTip)
@@ -146,9 +146,9 @@ public class MakeupLisptickPopupController : BasePopUp
         }
         else
         {
-            foreach (var drag in mouthContainer.GetComponentsInChildren<Collider2D>(true))
+            foreach (var collider in mouthContainer.GetComponentsInChildren<Collider2D>(true))
             {
-                drag.enabled = true;
+                collider.enabled = true;
             }
             //not show hand tip
             if (handTip)

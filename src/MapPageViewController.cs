@@ -108,14 +108,14 @@ public class MapPageViewController : MonoBehaviour
         MapPageManager.Instance.togetherParticle.transform.position = evt.pointerOnObject.transform.GetChild(0).position;
         MapPageManager.Instance.togetherParticle.Play();
         Sequence seq = DOTween.Sequence();
-        Vector3 dgs = new Vector3(0.5f,0.5f,1);
-        float jb = 0.13f;
+        Vector3 baseScale = new Vector3(0.5f,0.5f,1);
+        float squash = 0.13f;
         float duration = 0.5f;
         // Squash and stretch around the 0.5 base scale: 0.63×0.37, then 0.37×0.63, each for 0.125
         // s, then back over about 0.167 s.
-        seq.Append(evt.pointerOnObject.transform.DOScale(new Vector3(dgs.x+jb,dgs.y-jb,1),duration/4));
-        seq.Append(evt.pointerOnObject.transform.DOScale(new Vector3(dgs.x-jb,dgs.y+jb,1),duration/4));
-        seq.Append(evt.pointerOnObject.transform.DOScale(new Vector3(dgs.x,dgs.y,1),duration/3));
+        seq.Append(evt.pointerOnObject.transform.DOScale(new Vector3(baseScale.x+squash,baseScale.y-squash,1),duration/4));
+        seq.Append(evt.pointerOnObject.transform.DOScale(new Vector3(baseScale.x-squash,baseScale.y+squash,1),duration/4));
+        seq.Append(evt.pointerOnObject.transform.DOScale(new Vector3(baseScale.x,baseScale.y,1),duration/3));
         seq.Play();
 
         if(m_NextLv == m_CurrentLv)
@@ -136,8 +136,8 @@ public class MapPageViewController : MonoBehaviour
             {
                 for(int i = m_CurrentLv + 1; i <= m_NextLv; i ++)
                 {
-                    Transform lv_ = roadLvs.GetChild(i - 1);
-                    m_PathNodes.Add(lv_);
+                    Transform node = roadLvs.GetChild(i - 1);
+                    m_PathNodes.Add(node);
                 }
             }
             else
@@ -150,8 +150,8 @@ public class MapPageViewController : MonoBehaviour
                     {
                         m_PathNodes.Add(Corner);
                     }
-                    Transform lv_ = roadLvs.GetChild(i - 1);
-                    m_PathNodes.Add(lv_);
+                    Transform node = roadLvs.GetChild(i - 1);
+                    m_PathNodes.Add(node);
                 }
             }
 

@@ -21,8 +21,8 @@ public class SpaPageStoryController : StoryViewController
     public Transform btnSkip;
 
     public Material SleepMat1;
-    Texture SleepText1;
-    Texture SleepText2;
+    Texture SleepTex1;
+    Texture SleepTex2;
 
     void Awake()
     {
@@ -40,7 +40,7 @@ public class SpaPageStoryController : StoryViewController
         }
 
         // Unlike storyMat, SleepMat1 is not null-checked here and must be assigned.
-        SleepText1 = SleepMat1.mainTexture;
+        SleepTex1 = SleepMat1.mainTexture;
         SleepMat1.mainTexture = loadedTexture2D["Level_Spa/sleep.png"];
     }
 
@@ -57,9 +57,9 @@ public class SpaPageStoryController : StoryViewController
             storyMat.mainTexture = m_storyTex;
         }
 
-        if (SleepText1 && SleepMat1)
+        if (SleepTex1 && SleepMat1)
         {
-            SleepMat1.mainTexture = SleepText1;
+            SleepMat1.mainTexture = SleepTex1;
         }
 
     }

@@ -112,34 +112,34 @@ public class SpaPageViewController : BaseView
             {
                 dragTarget.DORotate(new Vector3(0, 0, 180f), 0.5f).OnComplete(()=>
                     {
-                        Transform obj = Instantiate<Transform>(waterPrefab);
-                        obj.SetParent(this.transform);
-                        obj.localScale = Vector3.one;
-                        obj.position = tool.drager.triggerPos.position;
-                        SpriteRenderer flushSpr = obj.GetComponent<SpriteRenderer>();
+                        Transform drop = Instantiate<Transform>(waterPrefab);
+                        drop.SetParent(this.transform);
+                        drop.localScale = Vector3.one;
+                        drop.position = tool.drager.triggerPos.position;
+                        SpriteRenderer dropSpr = drop.GetComponent<SpriteRenderer>();
                         // The drop fades in over 0.2 s, holds for 0.6 s and fades out over 0.2 s.
                         // That is 1 s in total, matching its 1 s fall onto the eye.
-                        flushSpr.color = new Color(1, 1, 1, 0);
+                        dropSpr.color = new Color(1, 1, 1, 0);
                         Sequence sequence = DOTween.Sequence();
-                        sequence.Append(flushSpr.DOFade(1, 0.2f));
+                        sequence.Append(dropSpr.DOFade(1, 0.2f));
                         sequence.AppendInterval(0.6f);
-                        sequence.Append(flushSpr.DOFade(0, 0.2f));
+                        sequence.Append(dropSpr.DOFade(0, 0.2f));
                         sequence.Play();
 
                         AudioManager.Instance.PlaySoundEffect("lv5/waterDrop");
-                        obj.DOMove(tool.currentCollider.transform.position, 1).OnComplete(()=>
+                        drop.DOMove(tool.currentCollider.transform.position, 1).OnComplete(()=>
                             {
-                                SpriteRenderer flushSpr_ = tool.currentCollider.GetComponent<SpriteRenderer>();
-                                Sequence sequence_ = DOTween.Sequence();
-                                sequence_.Append(flushSpr_.DOFade(0.5f, 0.2f));
-                                sequence_.AppendInterval(0.6f);
-                                sequence_.Append(flushSpr_.DOFade(0, 0.2f));
-                                sequence_.Play();
+                                SpriteRenderer eyeSpr = tool.currentCollider.GetComponent<SpriteRenderer>();
+                                Sequence eyeSequence = DOTween.Sequence();
+                                eyeSequence.Append(eyeSpr.DOFade(0.5f, 0.2f));
+                                eyeSequence.AppendInterval(0.6f);
+                                eyeSequence.Append(eyeSpr.DOFade(0, 0.2f));
+                                eyeSequence.Play();
                                 Transform eyeRed = tool.currentCollider.transform.Find("EyeRed");
                                 // The red fade ends at 0.8 s, before the 1 s splash sequence
                                 // finishes and the eye object is destroyed.
                                 eyeRed.GetComponent<SpriteRenderer>().DOFade(0,0.6f).SetDelay(0.2f);
-                                sequence_.OnComplete(()=>
+                                eyeSequence.OnComplete(()=>
                                     {
                                         SpaPageManager.Instance.togetherParticle.transform.position = tool.currentCollider.transform.position;
                                         SpaPageManager.Instance.togetherParticle.Play();
@@ -161,7 +161,7 @@ public class SpaPageViewController : BaseView
                             });
                         // 1.2 s outlasts both the 1 s move and the 1 s fade, so the drop is never
                         // removed mid-animation.
-                        Destroy(obj.gameObject, 1.2f);
+                        Destroy(drop.gameObject, 1.2f);
                     });
             });
     }
