@@ -103,7 +103,7 @@ public class ClassRoomGameController : BaseView
         var col = tool.currentCollider.transform;
         // The slot index is the last character of the collider name, so "Rubbish3" gives 3; a name
         // ending in a non-digit throws, and only one digit is read.
-        int rubishIndex = int.Parse(col.name[col.name.Length-1].ToString());
+        int rubbishIndex = int.Parse(col.name[col.name.Length-1].ToString());
 
         var target = tool.drager.dragTarget;
         target.GetComponentInChildren<ParticleSystem>().Play();
@@ -134,7 +134,7 @@ public class ClassRoomGameController : BaseView
             // on, STEP_2 is set instead.
             if (clearCount < 3)
             {
-                ClassRoomPageManager.Instance.quanpingsmallParticle.transform.localPosition = RubishPaticlePos[rubishIndex - 1];
+                ClassRoomPageManager.Instance.quanpingsmallParticle.transform.localPosition = RubishPaticlePos[rubbishIndex - 1];
                 ClassRoomPageManager.Instance.quanpingsmallParticle.Play();
                 AudioManager.Instance.PlaySoundEffect("UI/shiny");
             }
@@ -222,7 +222,7 @@ public class ClassRoomGameController : BaseView
 
     public void PlayTimetableComeout()
     {
-        StartCoroutine(PlayTimetbaleComoutAnim());
+        StartCoroutine(PlayTimetableComeoutAnim());
     }
 
     /// <summary>
@@ -238,7 +238,7 @@ public class ClassRoomGameController : BaseView
         tool.ResetSendCount();
     }
 
-    public IEnumerator PlayTimetbaleComoutAnim()
+    public IEnumerator PlayTimetableComeoutAnim()
     {
         // The 1.5 s wait lets the popup finish closing before the timetable fades in.
         yield return new WaitForSeconds(1.5f);

@@ -40,7 +40,7 @@ public class ClassRoomPageManager : GamePageManager
         ModuleManager.Instance.EnterModule("comb1.0_core_classroom");
         ShowSceneLock("Level2", () =>
         {
-            StoryBoardPopup.ShowStoyBoard("Level2/storyboard.png",
+            StoryBoardPopup.ShowStoryBoard("Level2/storyboard.png",
             "Class time! I should be very careful,  I need to keep my secret to myself.",
             "lv2/lv2story", 6.8f).onCloseEvent.AddListener(() =>
             {

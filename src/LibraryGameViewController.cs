@@ -24,7 +24,7 @@ public class LibraryGameViewController : BaseView
     public GameObject scenes;
     public GameObject Pen;
     public GameObject PenNotice;
-    bool IsOpengLight = false;
+    bool IsOpenLight = false;
     bool IsClickPaper = false;
     int moveNum = 0;
     Vector3 start;
@@ -35,7 +35,7 @@ public class LibraryGameViewController : BaseView
          return;
         // The paper box answers only after the light is on, and only once, because IsClickPaper is
         // never reset here.
-        if (!IsClickPaper&&evt.pressObject.gameObject.name.Equals("PaperBox")&&IsOpengLight)
+        if (!IsClickPaper&&evt.pressObject.gameObject.name.Equals("PaperBox")&&IsOpenLight)
         {
             LibraryPageManager.Instance.paperNotice.SetActive(false);
             AudioManager.Instance.PlaySoundEffect("UI/button36");
@@ -122,13 +122,13 @@ public class LibraryGameViewController : BaseView
         }
         // Set only after the one-second animation wait, so taps on the paper box during the
         // animation are still ignored.
-        IsOpengLight = true;
+        IsOpenLight = true;
     }
     public void OnCompleteCleanPaper()
     {
-        StartCoroutine(CroutineCompleteCleanpaper());
+        StartCoroutine(CoroutineCompleteCleanPaper());
     }
-    IEnumerator CroutineCompleteCleanpaper()
+    IEnumerator CoroutineCompleteCleanPaper()
     {
         AudioManager.Instance.PlaySoundEffect("lv3/nothinghere");
         yield return new WaitForSeconds(2f);
@@ -235,9 +235,9 @@ public class LibraryGameViewController : BaseView
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
         LibraryPageManager.Instance.quanpingsmallParticle.transform.localPosition = new Vector3(-0.04f, 0.4f, 0f);
         LibraryPageManager.Instance.quanpingsmallParticle.Play();
-        StartCoroutine(completePaperCroutin());
+        StartCoroutine(completePaperCoroutine());
     }
-    IEnumerator completePaperCroutin()
+    IEnumerator completePaperCoroutine()
     {
         yield return new WaitForSeconds(3f);       
         MisteryPaper.SetActive(true);

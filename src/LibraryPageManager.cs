@@ -42,7 +42,7 @@ public class LibraryPageManager : GamePageManager {
         ModuleManager.Instance.EnterModule("comb1.0_core_library", false);
         ShowSceneLock("Level3", () =>
         {
-            StoryBoardPopup.ShowStoyBoard("Level3/storyboard.png", "Knock, knock, knock. Anybody there? Look, there is something on that pile of books...", "lv3/lv3story",5.5f).onCloseEvent.AddListener(()=>{
+            StoryBoardPopup.ShowStoryBoard("Level3/storyboard.png", "Knock, knock, knock. Anybody there? Look, there is something on that pile of books...", "lv3/lv3story",5.5f).onCloseEvent.AddListener(()=>{
                 lightNotice.SetActive(true);
             });
         });

@@ -29,7 +29,7 @@ public class MakeupLisptickPopupController : BasePopUp
     /// Indexed by the number after the last "_" in a colour button's name, so button suffixes must
     /// stay within 0..29.
     /// </summary>
-    private Color32[] listickColors = {
+    private Color32[] lipstickColors = {
         new Color32(192, 061, 255, 255) ,
         new Color32(101, 061, 255, 255) ,
         new Color32(061, 114, 255, 255) ,
@@ -211,7 +211,7 @@ public class MakeupLisptickPopupController : BasePopUp
         else
         {
             lisptickPaint.paintType = RenderTexturePainter.PaintType.DrawLine;
-            lisptickPaint.penColor = listickColors[int.Parse(name)];
+            lisptickPaint.penColor = lipstickColors[int.Parse(name)];
         }
         GamePageManager.gamePageInstance.SetSounds(new string[] { "lv2/good_job", "lv2/perfect", "lv2/great", "lv2/sparkling" });
         GamePageManager.gamePageInstance.PlayRandomSound();

@@ -45,7 +45,7 @@ public class MakeupPageManager : GamePageManager
         ModuleManager.Instance.EnterModule("comb1.0_core_makeup");
         // The intro story closing is what starts the makeup, so StartMakeup must not run before
         // it.
-        StoryBoardPopup.ShowStoyBoard("Level1/storyboard.png", "I don't know what to do with these vampire things on my face! It's just 10 minutes before my class, could you help me?",
+        StoryBoardPopup.ShowStoryBoard("Level1/storyboard.png", "I don't know what to do with these vampire things on my face! It's just 10 minutes before my class, could you help me?",
             "lv1/lv1story", 6.5f, null, 0f).onCloseEvent.AddListener(() =>
             {
                 ((MakeupStoryViewController)storyView).StartGame();

@@ -31,7 +31,7 @@ public class MakeupStoryViewController : StoryViewController
     public override void StartStory(System.Action onComplete)
     {
         base.StartStory(onComplete);
-        PlayBellaChangTohuma();
+        PlayBellaChangeToHuman();
     }
 
     public void StartGame()
@@ -145,7 +145,7 @@ public class MakeupStoryViewController : StoryViewController
 
     /// <summary>
     /// Restores the saved texture on the shared material when it has been stored, so the swap in
-    /// PlayBellaChangTohuma doesn't remain.
+    /// PlayBellaChangeToHuman doesn't remain.
     /// </summary>
     private void OnDisable()
     {
@@ -155,7 +155,7 @@ public class MakeupStoryViewController : StoryViewController
         }
     }
 
-    public void PlayBellaChangTohuma()
+    public void PlayBellaChangeToHuman()
     {
         // Requires the texture to be preloaded under this key, otherwise the lookup fails.
         m_bellaTex = bellaMateria.mainTexture;

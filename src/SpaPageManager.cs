@@ -54,7 +54,7 @@ public class SpaPageManager : GamePageManager
         {
             // The UI comes up only once the storyboard popup closes, so the player cannot interact
             // during the intro.
-            StoryBoardPopup.ShowStoyBoard("Level5/storyboard.png", "I wonder who the mysterious man is... Is he here to help me or hurt me?", "lv5/lv5story").onCloseEvent.AddListener(delegate
+            StoryBoardPopup.ShowStoryBoard("Level5/storyboard.png", "I wonder who the mysterious man is... Is he here to help me or hurt me?", "lv5/lv5story").onCloseEvent.AddListener(delegate
             {
                 viewController.ShowBella();
                 //开启相关ui      

@@ -13,7 +13,7 @@ public class StoryBoardPopup : BasePopUp
     string m_Sound;
     float m_Time;
 
-    public static StoryBoardPopup ShowStoyBoard(string img, string text, string sound, float time = 5, Transform from = null, float delay = 0)
+    public static StoryBoardPopup ShowStoryBoard(string img, string text, string sound, float time = 5, Transform from = null, float delay = 0)
     {
         StoryBoardPopup popup = Show<StoryBoardPopup>("StoryBoardPopup", from);
         popup.preloadSpritePaths = new string[] { img };

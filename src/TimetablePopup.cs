@@ -30,7 +30,7 @@ public class TimetablePopup : BasePopUp
 
     public void MoveItemToStartSlot()
     {
-        StartCoroutine(PlayMoveToStratSlotAnim());
+        StartCoroutine(PlayMoveToStartSlotAnim());
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class TimetablePopup : BasePopUp
         ClassRoomGameController.Instance.CancelTimetable();
     }
 
-    public IEnumerator PlayMoveToStratSlotAnim()
+    public IEnumerator PlayMoveToStartSlotAnim()
     {
         yield return new WaitForSeconds(0.8f);
         AudioManager.Instance.PlaySoundEffect("UI/cracking", 1.0f, 0f);
